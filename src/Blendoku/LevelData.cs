@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+
+namespace Blendoku
+{
+	public class LevelData
+	{
+		private int gameType;
+		private int itemSize;
+		private List<Level> levelList = new List<Level>();
+
+		public int getType()
+		{
+			return gameType;
+		}
+
+		public void setType(int type)
+		{
+			this.gameType = type;
+		}
+
+		public int getItemSize()
+		{
+			return itemSize;
+		}
+
+		public void setItemSize(int size)
+		{
+			this.itemSize = size;
+		}
+
+		public List<Level> getLevelList()
+		{
+			return levelList;
+		}
+
+		public void setLevelList(List<Level> llist)
+		{
+			this.levelList = llist;
+		}
+
+		//parse delimited string to LevelData object
+		public static LevelData ParseData(string data)
+		{
+			// Format is "type|itemSize|cell;cell;...", e.g. "0|5|0,1,2,-1,FF0000,1". Fewer than
+			// three '|' fields throw. An empty third field still parses one cell, which throws.
+			LevelData lData = new LevelData();
+			string[] juds = data.Split(new char[] { '|' });
+			lData.gameType = int.Parse(juds[0]);
+			lData.itemSize = int.Parse(juds[1]);
+			string[] levels = juds[2].Split(new char[] { ';' });
+			foreach (string lstr in levels)
+			{
+				lData.levelList.Add(Level.ParseData(lstr));
+			}
+			return lData;
+		}
+
+		//level data to delimited string
+		public static string SerializeData(LevelData levelData)
+		{
+			string lstr = string.Empty;
+			lstr = levelData.gameType + "|";
+			lstr = lstr + levelData.itemSize + "|";
+			// ';' goes only between cells. An empty list gives "type|size|".
+			for (int ij = 0; ij < levelData.levelList.Count; ++ij)
+			{
+				Level l = levelData.levelList[ij];
+				if (ij != 0)
+				{
+					lstr += ";";
+				}
+				lstr += Level.SerializeData(l);
+			}
+			return lstr;
+		}
+	}
+}

@@ -1,0 +1,10 @@
+public enum ENetStatus
+{
+    /// <summary>
+    /// UNKNOWN is zero, so an unset status is never SUCCESS.
+    /// </summary>
+    UNKNOWN,
+    TIMEOUT,
+    FAILURE,
+    SUCCESS
+}

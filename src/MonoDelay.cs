@@ -1,0 +1,10 @@
+using System;
+
+public class MonoDelay : BaseMonoSingleton<MonoDelay> {
+
+	public static void DelayCall(float time, Action action)
+	{
+		
+	}
+
+}
