@@ -108,7 +108,7 @@ public abstract class BaseLevelHelper<L> : ILevelManager
     public List<L> GetLevelList(int section)
     {
         var levelList = InitSectionData(section);
-        return levelList.list;
+        return levelList == null ? null : levelList.list;
     }
 
     /// <summary>

@@ -1,12 +1,6 @@
 using System;
 using UnityEngine;
 
-public interface IDateTime
-{
-    bool IsException { get; }
-    DateTime Now { get; }
-}
-
 public class LocalDateTime : IDateTime
 {
     const string Key_DateTime = "LocalDateTime_DateTime";

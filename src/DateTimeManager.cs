@@ -123,7 +123,7 @@ public class DateTimeManager
     /// 保存时间
     /// </summary>
     /// <param name="h">当前时间加的小时数</param>
-    public void SaveTime(string key, float h)
+    public void SaveTime(string key, float h = 0)
     {
         // Stores Now plus h hours; h may be negative or fractional. The text uses the current
         // culture's format, so it must be read back under the same culture setting.

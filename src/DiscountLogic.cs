@@ -1,5 +1,4 @@
 using UnityEngine;
-using DynamicConfigClasses;
 using Pelvavik;
 using System.Collections.Generic;
 using System;

@@ -1,4 +1,3 @@
-using Common;
 using Pelvavik;
 using Newtonsoft.Json;
 using System;
@@ -702,7 +701,7 @@ public class GameData
         // Coins are spent only when the balance covers the whole cost. On failure nothing changes.
         if (GameData.GetPlayerData().Coin >= value)
         {
-            GameData.GetPlayerData().AddCoin(-value, IsInHalfOffTime() ? enCoinChangeType.halfOff : enCoinChangeType.hint);
+            GameData.GetPlayerData().AddCoin(-value, IsInHalfOffTime() ? enCoinChangeType.hint_half : enCoinChangeType.hint);
             IsCoinTipUser = true;
             return true;
         }

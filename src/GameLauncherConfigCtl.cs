@@ -1,5 +1,4 @@
 using UnityEngine;
-using Game.Resource;
 
 /// <summary>
 /// Holds the inspector-set launcher config and survives scene loads so GameLauncher can read it.

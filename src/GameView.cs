@@ -8,7 +8,6 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using Umeng;
 using System.Linq;
-using Sprites;
 
 /// <summary>
 /// In-level screen for a puzzle level. Button listeners are attached only while the view is on top

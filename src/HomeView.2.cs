@@ -15,7 +15,7 @@ using UnityEngine.UI;
 /// trailing "coming soon" row. It keeps the player header in sync through UI events and logs
 /// analytics on entry and on clicks.
 /// </summary>
-public class HomeView : AnimateView
+public partial class HomeView : AnimateView
 {
 
     /// <summary>
@@ -97,7 +97,7 @@ public class HomeView : AnimateView
         isFireHome = true;
 
         string state = string.Empty;
-        if(Pelvavik.PatchManager.EnPatchState == PatchState.UpdateSuccess)
+        if(Pelvavik.PatchManager.EnPatchState == enPatchState.Success)
         {
             state = "UpdateSuccess";
         }
@@ -159,7 +159,7 @@ public class HomeView : AnimateView
 
         BaseContext preContext = Singleton<ContextManager>.Instance.GetPopPreContext();
         // Re-shows queued dialogs only when the popped view used the UI camera.
-        if (preContext != null && preContext.ViewType.canvansConfig.cameraType == enUICameraType.UICamera)
+        if (preContext != null && preContext.ViewType.canvansConfig.cameraType == Pelvavik.CameraType.Normal)
         {
             MonoSingleton<DialogLogic>.Instance.DisplayDialog();
         }

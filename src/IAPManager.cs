@@ -421,13 +421,13 @@ public class IAPManager : MonoBehaviour,IStoreListener {
 	/// Uses multicast delegates. Registering the same handler twice makes it run twice, and each
 	/// one needs its own unregister call.
 	/// </summary>
-	public void RegisterPurchaseEvent(Action<Product> successAction, Action<PurchaseFailureReason> failAction)
+	public void RegisterPurchaseEvent(Action<Product> successAction, Action<PurchaseFailureReason> failAction = null)
 	{
 		purchaseSuccesAction += successAction;
 		purchaseFailAction += failAction;
 	}
 
-	public void UnRegisterPurchaseEvent(Action<Product> successAction, Action<PurchaseFailureReason> failAction)
+	public void UnRegisterPurchaseEvent(Action<Product> successAction, Action<PurchaseFailureReason> failAction = null)
 	{
 		if (successAction != null)
 		{

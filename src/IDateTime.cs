@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 
-internal interface IDateTime
+public interface IDateTime
 {
     /// <summary>
     /// Pairs a clock reading with a flag; read IsException alongside Now.

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using Blendoku;
 
 /// <summary>
 /// Shared scene and layer names, time limits, store and share links, and the colour and icon tables

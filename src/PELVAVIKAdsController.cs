@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using PELVAVIK_Ads;
-using Algorithms;
 using Umeng;
 using Firebase.Analytics;
 using System.Collections.Generic;

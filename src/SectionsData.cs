@@ -205,7 +205,7 @@ public class GameLevelData
         {
             foreach(GameSectionData d in data.gameSections)
             {
-                GameConfigSection sectionData = GameConfig.GetSection(gameType, d.Id);
+                ResponseSection sectionData = GameConfig.GetSection(gameType, d.Id);
                 if (sectionData != null)
                 {
                     ret += d.GetCompletedLevelCount();
@@ -224,7 +224,7 @@ public class GameLevelData
         {
             foreach (GameSectionData d in data.gameSections)
             {
-                GameConfigSection sectionData = GameConfig.GetSection(gameType, d.Id);
+                ResponseSection sectionData = GameConfig.GetSection(gameType, d.Id);
                 if (sectionData != null)
                 {
                     ret += d.GetPreviewLevelsCount();

@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
+using Blendoku;
 
 public class VideoADButtonHasEvent : MonoBehaviour
 {

@@ -4,10 +4,7 @@ using System.Collections.Generic;
 using AppsflyerPlugin;
 using AppsflyerSDK;
 using MiniJSON;
-using DebugUtil;
 using Firebase.Analytics;
-using Pelvavik.LevelData;
-using Pelvavik.Core;
 using UnityEngine;
 
 namespace Pelvavik

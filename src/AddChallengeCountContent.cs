@@ -1,0 +1,8 @@
+using Pelvavik;
+
+public class AddChallengeCountContent : BaseContext
+{
+    public AddChallengeCountContent() : base(UIType.AddChallengeCountView)
+    {
+    }
+}

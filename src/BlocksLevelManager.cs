@@ -1,0 +1,6 @@
+public class BlocksLevelManager : SceneLevelManager
+{
+    public BlocksLevelManager() : base("BlocksGame")
+    {
+    }
+}

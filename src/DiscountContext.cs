@@ -1,0 +1,8 @@
+using Pelvavik;
+
+public class DiscountContext : BaseContext
+{
+    public DiscountContext() : base(UIType.DiscountView)
+    {
+    }
+}

@@ -1,0 +1,6 @@
+public class FillLevelManager : SceneLevelManager
+{
+    public FillLevelManager() : base("FillGame")
+    {
+    }
+}

@@ -1,0 +1,6 @@
+public class FlowLevelManager : SceneLevelManager
+{
+    public FlowLevelManager() : base("FlowGame")
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using Pelvavik;
+
+public class MissionContext : BaseContext
+{
+    public MissionContext() : base(UIType.MissionView)
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using Pelvavik;
+
+public class NewFeaturesContext : BaseContext
+{
+    public NewFeaturesContext() : base(UIType.NewFeaturesView)
+    {
+    }
+}

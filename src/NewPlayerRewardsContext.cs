@@ -1,0 +1,8 @@
+using Pelvavik;
+
+public class NewPlayerRewardsContext : BaseContext
+{
+    public NewPlayerRewardsContext() : base(UIType.NewPlayerRewardsView)
+    {
+    }
+}

@@ -1,0 +1,6 @@
+public class OneStrokeLevelManager : SceneLevelManager
+{
+    public OneStrokeLevelManager() : base("OneStrokeGame")
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using Pelvavik;
+
+public class PauseContext : BaseContext
+{
+    public PauseContext() : base(UIType.PauseView)
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using Pelvavik;
+
+public class PlayerLevelContext : BaseContext
+{
+    public PlayerLevelContext() : base(UIType.PlayerLevelView)
+    {
+    }
+}

@@ -1,0 +1,6 @@
+public class PlumberLevelManager : SceneLevelManager
+{
+    public PlumberLevelManager() : base("PlumberGame")
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using Pelvavik;
+
+public class SettingContext : BaseContext
+{
+    public SettingContext() : base(UIType.SettingView)
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using Pelvavik;
+
+public class ShopView : BaseView
+{
+    /// <summary>
+    /// Set by IAPManager when the player starts a purchase.
+    /// </summary>
+    public static bool hasUserAction;
+}

@@ -1,0 +1,6 @@
+public class SudokuLevelManager : SceneLevelManager
+{
+    public SudokuLevelManager() : base("SudokuGame")
+    {
+    }
+}

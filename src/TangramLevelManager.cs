@@ -1,0 +1,6 @@
+public class TangramLevelManager : SceneLevelManager
+{
+    public TangramLevelManager() : base("TangramGame")
+    {
+    }
+}

@@ -1,0 +1,6 @@
+public class UmLevelManager : SceneLevelManager
+{
+    public UmLevelManager() : base("UmGame")
+    {
+    }
+}

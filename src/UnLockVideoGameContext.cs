@@ -1,0 +1,8 @@
+using Pelvavik;
+
+public class UnLockVideoGameContext : BaseContext
+{
+    public UnLockVideoGameContext() : base(UIType.UnLockVideoGameView)
+    {
+    }
+}
