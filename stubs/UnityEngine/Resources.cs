@@ -41,7 +41,7 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
         static readonly string[] s_TextExt = { "", ".txt", ".json", ".bytes", ".csv", ".xml" };
-        static Dictionary<string, Type> s_Types, s_Behaviours;
+        static Dictionary<string, Type> s_Types, s_Short;
         static int s_Assemblies;
 
         static string Root => Path.Combine(AppContext.BaseDirectory, "Resources");
@@ -193,8 +193,8 @@ namespace UnityEngine
                 foreach (JObject c in comps)
                 {
                     var type = FindType((string)c["type"]);
-                    if (type == null || !(c["fields"] is JObject fields)) continue;
-                    var comp = go.GetComponent(type);
+                    var comp = type == null ? null : go.GetComponent(type);
+                    if (comp == null || !(c["fields"] is JObject fields)) continue;
                     foreach (var p in fields.Properties()) Set(comp, p.Name, p.Value, root);
                 }
             if (desc["children"] is JArray children)
@@ -264,7 +264,7 @@ namespace UnityEngine
             {
                 s_Assemblies = asms.Length;
                 s_Types = new Dictionary<string, Type>();
-                s_Behaviours = new Dictionary<string, Type>();
+                s_Short = new Dictionary<string, Type>();
                 foreach (var asm in asms)
                 {
                     Type[] types;
@@ -272,20 +272,19 @@ namespace UnityEngine
                     catch (ReflectionTypeLoadException e) { types = e.Types; }
                     foreach (var t in types)
                     {
-                        if (t == null || t.FullName == null) continue;
+                        if (t == null || !typeof(Object).IsAssignableFrom(t) || t.ContainsGenericParameters) continue;
                         s_Types.TryAdd(t.FullName, t);
-                        s_Types.TryAdd(t.Name, t);
-                        if (typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters) s_Behaviours.TryAdd(t.Name, t);
+                        s_Short.TryAdd(t.Name, t);
                     }
                 }
             }
-            return s_Types.TryGetValue(name, out var r) ? r : null;
+            return s_Types.TryGetValue(name, out var r) || s_Short.TryGetValue(name, out r) ? r : null;
         }
 
         static Type FindBehaviour(string name)
         {
             FindType(name);
-            return s_Behaviours.TryGetValue(name, out var t) ? t : null;
+            return s_Short.TryGetValue(name, out var t) && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract ? t : null;
         }
     }
 }

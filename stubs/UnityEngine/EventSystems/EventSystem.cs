@@ -6,22 +6,14 @@ namespace UnityEngine.EventSystems
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
-    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
 
-    public class UIBehaviour : MonoBehaviour
-    {
-        public virtual bool IsActive() { return isActiveAndEnabled; }
-    }
+    public class UIBehaviour : MonoBehaviour { }
 
     public class EventSystem : UIBehaviour
     {
         public static EventSystem current { get; set; }
-        public GameObject currentSelectedGameObject { get; private set; }
 
-        public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
-        public bool IsPointerOverGameObject() { return false; }
         protected virtual void OnEnable() { current = this; }
         protected virtual void OnDisable() { if (current == this) current = null; }
     }

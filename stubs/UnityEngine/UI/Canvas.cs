@@ -1,25 +1,18 @@
-// Stand-in for Unity's UI canvas types (not available here): canvases, groups and scalers hold their values;
-// nothing is drawn. Screen points are taken to be world points (no camera projection).
+// Stand-in for Unity's UI canvas types (not available here): they hold their values; nothing is drawn. Screen
+// points are taken to be world points (no camera projection).
 using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-
     public sealed class Canvas : Behaviour
     {
-        public RenderMode renderMode;
-        public Camera worldCamera;
-        public float planeDistance = 100;
         public string sortingLayerName = "Default";
         public int sortingOrder;
-        public bool overrideSorting;
     }
 
     public sealed class CanvasGroup : Behaviour
     {
-        public float alpha = 1;
-        public bool interactable = true, blocksRaycasts = true, ignoreParentGroups;
+        public bool interactable = true;
     }
 
     public static class RectTransformUtility
@@ -38,12 +31,6 @@ namespace UnityEngine.UI
 {
     public class CanvasScaler : UIBehaviour
     {
-        public enum ScreenMatchMode { MatchWidthOrHeight, Expand, Shrink }
-
-        public ScreenMatchMode screenMatchMode;
-        public float matchWidthOrHeight;
-        public Vector2 referenceResolution = new Vector2(800, 600);
+        public enum ScreenMatchMode { MatchWidthOrHeight }
     }
-
-    public class GraphicRaycaster : UIBehaviour { }
 }
