@@ -109,17 +109,26 @@ public static class Commands
     public static void Tap(GameObject target)
     {
         PointerEventData data = new PointerEventData(EventSystem.current) { pointerPress = target, selectedObject = target };
-        foreach (IPointerDownHandler handler in target.GetComponents<IPointerDownHandler>())
+        Send<IPointerDownHandler>(target, handler => handler.OnPointerDown(data));
+        Send<IPointerUpHandler>(target, handler => handler.OnPointerUp(data));
+        Send<IPointerClickHandler>(target, handler => handler.OnPointerClick(data));
+    }
+
+    /// <summary>
+    /// As the event system does, an exception in a handler is logged and the next handler still runs.
+    /// </summary>
+    static void Send<T>(GameObject target, System.Action<T> call)
+    {
+        foreach (T handler in target.GetComponents<T>())
         {
-            handler.OnPointerDown(data);
-        }
-        foreach (IPointerUpHandler handler in target.GetComponents<IPointerUpHandler>())
-        {
-            handler.OnPointerUp(data);
-        }
-        foreach (IPointerClickHandler handler in target.GetComponents<IPointerClickHandler>())
-        {
-            handler.OnPointerClick(data);
+            try
+            {
+                call(handler);
+            }
+            catch (System.Exception e)
+            {
+                Debug.LogException(e);
+            }
         }
     }
 

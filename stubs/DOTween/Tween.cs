@@ -2,7 +2,6 @@
 // its value each frame (eased), fires its callbacks, loops and is killed as DOTween does; nothing is drawn.
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
 namespace DG.Tweening
 {
@@ -12,16 +11,16 @@ namespace DG.Tweening
 
     public abstract class Tween
     {
-        internal float duration, delay, elapsed;
+        internal float duration, elapsed;
         internal int loops = 1, completedLoops;
         internal bool autoKill = true, active = true, playing = true, started, complete;
         internal Ease ease = Ease.OutQuad;
         internal Sequence parent;
-        internal Action onStart, onUpdate, onComplete, onKill;
+        internal Action onStart, onComplete;
 
         protected Tween() { DOTween.Add(this); }
 
-        internal float FullDuration { get { return delay + duration * Math.Max(loops, 1); } }
+        internal float FullDuration { get { return duration * Math.Max(loops, 1); } }
         internal virtual bool TargetGone { get { return false; } }
 
         internal abstract void Startup();
@@ -29,15 +28,14 @@ namespace DG.Tweening
         internal virtual void RewindValues() { }
         internal virtual void KillNested() { }
 
-        // Moves the tween to time t since its start (delay included), firing callbacks crossed on the way.
+        // Moves the tween to time t since its start, firing the callbacks crossed on the way.
         internal void Goto(float t)
         {
-            if (!active || complete || t < delay) return;
+            if (!active || complete || t < 0) return;
             if (!started) { started = true; Startup(); if (onStart != null) onStart(); }
-            float local = t - delay;
             int total = loops < 0 ? int.MaxValue : Math.Max(loops, 1);
             // A small allowance, so that a child ending where its sequence ends is not left short by float rounding.
-            int loop = duration > 0 ? (int)Math.Min((local + 1e-4f) / duration, total) : (loops < 0 ? completedLoops + 1 : total);
+            int loop = duration > 0 ? (int)Math.Min((t + 1e-4f) / duration, total) : (loops < 0 ? completedLoops + 1 : total);
             while (completedLoops < loop)
             {
                 Render(duration);
@@ -46,15 +44,13 @@ namespace DG.Tweening
                 {
                     complete = true;
                     playing = false;
-                    if (onUpdate != null) onUpdate();
                     if (onComplete != null) onComplete();
                     if (autoKill && parent == null) Kill();
                     return;
                 }
                 RewindValues();
             }
-            Render(duration > 0 ? Math.Max(0, local - loop * duration) : 0);
-            if (onUpdate != null) onUpdate();
+            Render(duration > 0 ? Math.Max(0, t - loop * duration) : 0);
         }
 
         internal void Advance(float dt)
@@ -78,7 +74,6 @@ namespace DG.Tweening
             active = playing = false;
             DOTween.Remove(this);
             KillNested();
-            if (onKill != null) onKill();
         }
 
         public void Restart()
@@ -88,7 +83,6 @@ namespace DG.Tweening
             playing = true;
         }
 
-        public bool IsActive() { return active; }
         public bool IsPlaying() { return active && playing && !complete; }
 
         internal static float Eased(Ease ease, float t)

@@ -5,7 +5,7 @@
 //   <path>.asset.json    a ScriptableObject: a JSON object of its serialized fields; "$type": "Full.Type.Name" is
 //                        needed only when the caller does not ask for the type (untyped Load)
 //   <path>.prefab.json   a GameObject prefab, described below
-// Art and other stand-in types (Sprite, Texture2D, AudioClip, Material...) are blank placeholders named after the last
+// Art and other stand-in types (Sprite, Texture2D, Material...) are blank placeholders named after the last
 // part of the path; a GameObject without a description is a blank placeholder object of that name. A missing game
 // ScriptableObject or TextAsset is null.
 //
@@ -19,12 +19,12 @@
 //
 // Prefab description:
 //   { "name": "Root", "active": true,          (both optional; name defaults to the file name)
-//     "components": [ { "type": "Full.Type.Name", "enabled": true, "fields": { "field": value } } ],
-//     "children": [ { the same shape, without onClick } ],
+//     "components": [ { "type": "Full.Type.Name" (or the bare class name), "enabled": true, "fields": { "field": value } } ],
+//     "children": [ { the same shape, without onClick; name defaults to "GameObject" } ],
 //     "onClick": { "child/path": "Method" } }
 // A MonoBehaviour type named like the root object goes on the root by itself (before the listed components). "onClick"
 // adds to the Button at that path (made if missing) a persistent listener calling Method (no parameters, any
-// visibility) on the root's MonoBehaviour that has it. Templates stay out of the scene (no lifecycle) and are cached;
+// visibility) on the nearest MonoBehaviour that has it, from the button's object up to the root. Templates stay out of the scene (no lifecycle) and are cached;
 // on objects made from a prefab (their clones too), a missing transform.Find path or GetComponent<T> (T concrete)
 // is made blank on first lookup.
 using System;
@@ -151,9 +151,12 @@ namespace UnityEngine
             if (desc["onClick"] is JObject clicks)
                 foreach (var p in clicks.Properties())
                 {
-                    var target = Array.Find(root.GetComponents<MonoBehaviour>(), m => Runtime.FindMethod(m.GetType(), (string)p.Value, 0) != null);
+                    var button = (UI.Button)Ref(root, p.Name, typeof(UI.Button));
+                    MonoBehaviour target = null;
+                    for (var t = button.transform; target == null && t != null; t = t == root.transform ? null : t.parent)
+                        target = Array.Find(t.GetComponents<MonoBehaviour>(), m => Runtime.FindMethod(m.GetType(), (string)p.Value, 0) != null);
                     if (target == null) Debug.LogWarning("Resources: " + path + " has no method " + p.Value + " for onClick");
-                    else ((UI.Button)Ref(root, p.Name, typeof(UI.Button))).onClick.AddPersistentListener(target, (string)p.Value);
+                    else button.onClick.AddPersistentListener(target, (string)p.Value);
                 }
             return root;
         });

@@ -1,5 +1,7 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using Pelvavik;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -31,6 +33,48 @@ public class GameFixture
             Commands.Execute(line, output);
         }
         return output.ToString();
+    }
+
+    /// <summary>
+    /// Back to the Home screen the way the game leaves a screen for Home.
+    /// </summary>
+    public string GoHome()
+    {
+        Singleton<ContextManager>.Instance.PopAll(null);
+        PelvavikSceneManager.DelayLoadToHome(0, true);
+        return Run("wait 3", "show");
+    }
+
+    /// <summary>
+    /// Runs the player in a process of its own (README's start) on typed lines; returns stdout.
+    /// </summary>
+    public static string RunPlayer(string dataPath, string serverUrl, params string[] lines)
+    {
+        ProcessStartInfo start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Player.dll"))
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            RedirectStandardError = true,
+        };
+        start.Environment["GAME_DATA_PATH"] = dataPath;
+        start.Environment.Remove("GAME_SERVER_URL");
+        if (serverUrl != null)
+        {
+            start.Environment["GAME_SERVER_URL"] = serverUrl;
+        }
+        using (Process player = Process.Start(start))
+        {
+            player.ErrorDataReceived += (sender, e) => { };
+            player.BeginErrorReadLine();
+            foreach (string line in lines)
+            {
+                player.StandardInput.WriteLine(line);
+            }
+            player.StandardInput.Close();
+            string output = player.StandardOutput.ReadToEnd();
+            player.WaitForExit();
+            return output;
+        }
     }
 }
 
