@@ -46,6 +46,15 @@ public static class Commands
                 Console.Run(arg);
                 EngineHost.RunFrame();
                 break;
+            case "complete": // the puzzle is solved: what the (unwritten) scene's controller calls on a win
+                if (!PelvavikSceneManager.IsGame())
+                {
+                    output.WriteLine("no level is being played");
+                    break;
+                }
+                LevelManager.levelComplete();
+                EngineHost.RunFrame();
+                break;
             case "pause":
                 EngineHost.SetPaused(true);
                 break;
@@ -159,7 +168,8 @@ public static class Commands
         {
             values += " slider=" + slider.value.ToString("0.##", CultureInfo.InvariantCulture);
         }
-        if (values != "")
+        // A screen (a child of a root, e.g. UIRoot/SettingView) is listed even when it shows nothing.
+        if (values != "" || node.parent != null && node.parent.parent == null)
         {
             output.WriteLine(path + values);
         }

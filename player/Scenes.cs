@@ -33,8 +33,8 @@ public static class Scenes
             Resources.Load<GameLauncherConfig>("GameLauncherConfig");
         GameLauncher launcher = new GameObject("GameLauncher").AddComponent<GameLauncher>();
         launcher.debugViewPrefab = Resources.Load<GameObject>("View/DebugView");
-        new GameObject("PromotionUtil").AddComponent<PromotionUtil>();
-        new GameObject("IAPManager").AddComponent<IAPManager>();
+        new GameObject("PromotionUtil").AddComponent<PromotionUtil>().gameObject.AddComponent<DontDestroyOnLoad>();
+        new GameObject("IAPManager").AddComponent<IAPManager>().gameObject.AddComponent<DontDestroyOnLoad>();
         new GameObject("ConsoleCommandInit").AddComponent<ConsoleCommandInit>();
     }
 }

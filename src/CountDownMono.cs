@@ -22,7 +22,7 @@ public class CountDownMono : MonoBehaviour
         mOnEnd = onEnd;
         mFormatType = formatType;
         mRunning = true;
-        Show(time);
+        Show(TimeSpan.FromSeconds(Mathf.Max(0f, Mathf.Ceil((float)time.TotalSeconds))));
     }
 
     public void Stop()

@@ -82,8 +82,7 @@ public class DiscountLogic : BaseMonoSingleton<DiscountLogic>,IDiaplayDialog {
         if (discounts.Count > 0)
         {
             // This reuses the discount show-time key, so a recent discount holds the promotion
-            // back. NeedShow does not include this date check, so Show can return false while
-            // NeedShow is true.
+            // back.
             if (System.DateTime.Now.GetToTatalDays(HPrefs.GetValue<System.DateTime>("PUZZLEBOX_LAST_DISCOUNTVIEW_SHOWTIME",System.DateTime.Now.AddDays(2))) >= 2)
             {
                 DateTimeManager.Instance.SaveTime("KEY_DiscountDialog" + discounts[0],1.5f);

@@ -46,7 +46,7 @@ public class GamePlayTimeLogic : BaseMonoSingleton<GamePlayTimeLogic>,IDiaplayDi
 		    GameData.TodayOnlineTime ++;
 		    
 
-	    });
+	    }, null, true);
     }
 
     public void ResetSingleGamePlayTime()
@@ -105,7 +105,7 @@ public class GamePlayTimeLogic : BaseMonoSingleton<GamePlayTimeLogic>,IDiaplayDi
 
     public bool Show()
     {
-        if (NeedShow())
+        if (GameData.SingleGamePlayTime >= LocalGlobalSetting.RATEUS_INTERVAL_TIME && PelvavikSceneManager.IsGame())
         {
             ContextManager.Instance.Push(new HavingFunContext());
             return true;
@@ -125,11 +125,10 @@ public class GamePlayTimeLogic : BaseMonoSingleton<GamePlayTimeLogic>,IDiaplayDi
         if (PlayerPrefs.HasKey("KEY_HavingFunLastDate"))
         {
             bool temp = DateTimeManager.Instance.GetTimeSpanFromPrefsToNow("KEY_HavingFunLastDate").TotalDays >= 3;
-            if (temp)
+            if (temp && isShown)
             {
                 DateTimeManager.Instance.SaveTime("KEY_HavingFunLastDate", 0);
             }
-            temp = false;
             isShown &= temp;
         }
         else

@@ -1034,14 +1034,14 @@ public partial class HomeView : AnimateView
     #region MultiLanguage
 
     /// <summary>
-    /// Pairs gameInfos[i] with mCaches[i] by position to rename the rows after a language change.
+    /// Renames each game's row, found by its name (the game type), after a language change.
     /// </summary>
     private void restGameName()
     {
         for (int i = 0; i < gameInfos.Count; i++)
         {
             ResponseGameInfo item = gameInfos[i];
-            GameObject gameObject = mCaches[i];
+            GameObject gameObject = mCaches.Find(s => s.name == item.GameType);
             if (item != null && gameObject != null)
             {
                 gameObject.transform.Find("contUnlock/txtGameName").GetComponent<Text>().text = item.GetName();

@@ -9,4 +9,9 @@ public class PauseView : BaseView
     {
         return GameData.IsNeedRedDot(HPrefs.KEY_PAUSE_SECTION) || GameData.IsNeedRedDot(HPrefs.KEY_PAUSE_ASK_FRIEND);
     }
+
+    public void OnBtnResumeClicked()
+    {
+        UIPopSelf(UIType.PauseView);
+    }
 }

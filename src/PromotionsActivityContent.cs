@@ -12,13 +12,16 @@ public class PromotionsActivityContent : BaseContext
     }
 
     /// <summary>
-    /// Pack offers not made yet, smallest first. DiscountLogic saves each offer's end time under
+    /// Pack offers not made yet, smallest first. DiscountLogic makes one only 2 days or more after
+    /// a discount view (PUZZLEBOX_LAST_DISCOUNTVIEW_SHOWTIME), saves each offer's end time under
     /// KEY_DiscountDialog+type and the start under KEY_DiscountDialog: one new offer a day at most.
     /// </summary>
     public static List<IAPConfig.DiscountType> NowPromotion()
     {
         List<IAPConfig.DiscountType> types = new List<IAPConfig.DiscountType>();
-        if (DateTimeManager.Instance.IsToDay(DateTimeManager.KEY_DiscountDialog))
+        if (!HPrefs.HasKey("PUZZLEBOX_LAST_DISCOUNTVIEW_SHOWTIME")
+            || System.DateTime.Now.GetToTatalDays(HPrefs.GetValue<System.DateTime>("PUZZLEBOX_LAST_DISCOUNTVIEW_SHOWTIME")) < 2
+            || DateTimeManager.Instance.IsToDay(DateTimeManager.KEY_DiscountDialog))
         {
             return types;
         }

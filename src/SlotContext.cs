@@ -26,11 +26,8 @@ public class SlotContext : BaseContext
 		rewards = MonoSingleton<ServerConfig>.GetInstance().ServerData.timedReward.GetRewards();
 	}
 
-	/// <summary>
-	/// Always returns false.
-	/// </summary>
 	public static bool HasCount()
 	{
-		return false;
+		return HPrefs.GetValue<int>(HPrefs.KEY_SLOT_COUNT) > 0;
 	}
 }

@@ -526,7 +526,7 @@ public class SlotView : AnimateView
     {
         LogUtil.Log($"slotview: OnVideoCloseed {from}");
         // The video for the second spin came from the double panel. Closing it re-enters the popup
-        // as the second round when it was completed, and pops the popup otherwise.
+        // as the second round when it was completed, and otherwise closes the popup as its No does.
         if (videoFrom.Equals(from))
         {
             mask.gameObject.SetActive(true);
@@ -534,6 +534,7 @@ public class SlotView : AnimateView
             if (!slotContext.secondTime)
             {
                 this.UIPopSelf(UIType.SlotView);
+                slotContext.onclose?.Invoke();
             }
             else
             {

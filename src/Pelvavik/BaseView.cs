@@ -35,5 +35,17 @@ namespace Pelvavik
         {
             Singleton<ContextManager>.Instance.Pop(uiType, true);
         }
+
+        /// <summary>
+        /// For a back button wired in a prefab ("onClick"): pops the context on top when it is this view's.
+        /// </summary>
+        protected void OnBtnBackClicked()
+        {
+            BaseContext top = Singleton<ContextManager>.Instance.PeekOrNull();
+            if (top != null && Singleton<UIManager>.Instance.GetView(top.ViewType) == gameObject)
+            {
+                UIPopSelf(top.ViewType);
+            }
+        }
     }
 }

@@ -90,9 +90,10 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type) { return AddProduct(id, type, null); }
 
+        // A product id is registered once; adding it again keeps the first.
         public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
         {
-            products.Add(new ProductDefinition(id, type));
+            if (!products.Any(p => p.id == id)) products.Add(new ProductDefinition(id, type));
             return this;
         }
     }

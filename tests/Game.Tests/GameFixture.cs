@@ -36,6 +36,25 @@ public class GameFixture
     }
 
     /// <summary>
+    /// What the game printed on stdout (the share sheet and OpenURL stand-ins) while the lines ran.
+    /// </summary>
+    public string Printed(params string[] lines)
+    {
+        TextWriter stdout = System.Console.Out;
+        StringWriter printed = new StringWriter();
+        System.Console.SetOut(printed);
+        try
+        {
+            Run(lines);
+        }
+        finally
+        {
+            System.Console.SetOut(stdout);
+        }
+        return printed.ToString();
+    }
+
+    /// <summary>
     /// Back to the Home screen the way the game leaves a screen for Home.
     /// </summary>
     public string GoHome()

@@ -13,6 +13,7 @@ namespace UnityEngine.Events
     {
         public Object target;
         public string methodName;
+        public Object argument; // an object argument set in the inspector: passed as the method's parameter type
     }
 
     // Persistent listeners (wired by a prefab description) are (target, method name) pairs called by reflection, so a
@@ -39,12 +40,21 @@ namespace UnityEngine.Events
             foreach (var c in m_PersistentCalls.ToArray())
             {
                 if (c.target == null) continue;
-                var m = c.target.GetType().GetMethod(c.methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+                var n = c.argument == null ? 0 : 1;
+                Object target = c.target;
+                var m = Runtime.FindMethod(target.GetType(), c.methodName, n);
+                if (m == null && target is Component k) // a prefab ref gives a Transform: the behaviour there that has the method
+                    foreach (var b in k.GetComponents<MonoBehaviour>())
+                        if ((m = Runtime.FindMethod(b.GetType(), c.methodName, n)) != null) { target = b; break; }
                 if (m == null) throw new MissingMethodException(c.target.GetType().Name, c.methodName);
-                try { m.Invoke(c.target, null); }
+                var args = n == 0 ? null : new object[] { Arg(c.argument, m.GetParameters()[0].ParameterType) };
+                try { m.Invoke(target, args); }
                 catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
             }
             foreach (var a in Calls.ToArray()) a();
         }
+
+        // Likewise an argument: the parameter type's component on that object.
+        static object Arg(Object a, Type type) => type.IsInstanceOfType(a) ? a : ((Component)a).gameObject.GetComponent(type);
     }
 }

@@ -42,11 +42,16 @@ namespace UnityEngine.UI
 
     public class Toggle : Selectable, IPointerClickHandler
     {
+        [Serializable] public class ToggleEvent : UnityEvent { }
+
         public bool isOn;
+        [SerializeField] private ToggleEvent m_OnValueChanged = new ToggleEvent(); // wired by prefab descriptions
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (isActiveAndEnabled && IsInteractable()) isOn = !isOn;
+            if (!isActiveAndEnabled || !IsInteractable()) return;
+            isOn = !isOn;
+            m_OnValueChanged.Invoke();
         }
     }
 
