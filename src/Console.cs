@@ -11,8 +11,6 @@ public static class Console
 
     private static readonly Dictionary<string, MethodDelegate> sCommands = new Dictionary<string, MethodDelegate>();
 
-    private static readonly Dictionary<string, string> sHelps = new Dictionary<string, string>();
-
     private static IConsoleUI sUI = new ConsoleNullUI();
 
     public static IConsoleUI UI
@@ -29,7 +27,6 @@ public static class Console
     public static void AddCommand(string name, MethodDelegate method, string help)
     {
         sCommands[name] = method;
-        sHelps[name] = help;
     }
 
     public static void OutputLog(string message)
@@ -48,8 +45,7 @@ public static class Console
     }
 
     /// <summary>
-    /// Runs a typed line. "help" lists the commands; an unknown command or one that throws is
-    /// reported as an error.
+    /// Runs a typed line. An unknown command or one that throws is reported as an error.
     /// </summary>
     public static void Run(string line)
     {
@@ -59,14 +55,6 @@ public static class Console
             return;
         }
         string name = words[0];
-        if (name == "help")
-        {
-            foreach (KeyValuePair<string, string> help in sHelps)
-            {
-                OutputLog(help.Key + ": " + help.Value);
-            }
-            return;
-        }
         MethodDelegate method;
         if (!sCommands.TryGetValue(name, out method))
         {

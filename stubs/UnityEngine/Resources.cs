@@ -16,6 +16,8 @@
 //                               GameObject, a Transform, or the component of the field's type (made if missing);
 //                               also as array/list elements
 // A field name is the name of a field (any visibility, e.g. "m_Text") or of a property with a setter (e.g. "text").
+// Any UnityEvent field (e.g. a Toggle's m_OnValueChanged) is wired like Unity's inspector does it:
+//   {"m_PersistentCalls": [{"target": {"ref": "path"}, "methodName": "M", "argument": {"ref": "path"}}]}
 //
 // Prefab description:
 //   { "name": "Root", "active": true,          (both optional; name defaults to the file name)
