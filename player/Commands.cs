@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
-/// The typed lines: show, tap PATH, wait SECONDS, console LINE, pause, resume, quit.
+/// The typed lines: show, tap PATH, wait SECONDS, console LINE, complete, key NAME, pause, resume, quit.
 /// </summary>
 public static class Commands
 {
@@ -36,6 +36,7 @@ public static class Commands
                     output.WriteLine("no active object at " + arg);
                     break;
                 }
+                EngineHost.Touch();
                 Tap(target);
                 EngineHost.RunFrame();
                 break;
@@ -53,6 +54,15 @@ public static class Commands
                     break;
                 }
                 LevelManager.levelComplete();
+                EngineHost.RunFrame();
+                break;
+            case "key":
+                if (!System.Enum.TryParse(arg, out KeyCode key))
+                {
+                    output.WriteLine("unknown key " + arg);
+                    break;
+                }
+                EngineHost.ReleaseKey(key);
                 EngineHost.RunFrame();
                 break;
             case "pause":

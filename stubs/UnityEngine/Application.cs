@@ -64,9 +64,21 @@ namespace UnityEngine
     {
         public static bool multiTouchEnabled { get; set; } = true;
         public static Vector3 mousePosition => Vector3.zero;
-        public static bool GetMouseButtonDown(int button) => false;
-        public static bool GetMouseButtonUp(int button) => false;
-        public static bool GetKeyUp(KeyCode key) => false;
+        static int s_TouchFrame = -1, s_KeyFrame = -1;
+        static KeyCode s_Key;
+        public static bool GetMouseButtonDown(int button) => button == 0 && Time.frameCount == s_TouchFrame;
+        public static bool GetMouseButtonUp(int button) => button == 0 && Time.frameCount == s_TouchFrame + 1;
+        public static bool GetKeyUp(KeyCode key) => key == s_Key && Time.frameCount == s_KeyFrame;
+
+        // A touch: mouse button 0 is down in the next frame and up in the one after.
+        internal static void Touch() => s_TouchFrame = Time.frameCount + 1;
+
+        // The key is released in the next frame.
+        internal static void ReleaseKey(KeyCode key)
+        {
+            s_Key = key;
+            s_KeyFrame = Time.frameCount + 1;
+        }
     }
 
     public static class Random

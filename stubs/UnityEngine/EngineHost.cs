@@ -13,13 +13,26 @@ namespace UnityEngine
 
         public static void RunFrame() => Runtime.Frame(FrameStep);
 
+        static bool s_Paused;
+
+        // While the app is in the background no frame runs: only the real-time clock moves on.
         public static void Run(float seconds)
         {
+            if (s_Paused)
+            {
+                Time.realtimeSinceStartup += seconds;
+                return;
+            }
             for (float t = 0; t < seconds - FrameStep / 2; t += FrameStep) RunFrame();
         }
 
+        public static void Touch() => Input.Touch();
+
+        public static void ReleaseKey(KeyCode key) => Input.ReleaseKey(key);
+
         public static void SetPaused(bool paused)
         {
+            s_Paused = paused;
             if (paused)
             {
                 Runtime.Broadcast("OnApplicationFocus", false);

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -129,17 +130,18 @@ public class AdsTests
     }
 
     [Theory]
-    [InlineData(31, false, true)]
-    [InlineData(10, false, false)]
-    [InlineData(31, true, false)]
-    public void BackFromBackgroundShowsTheWakeUpInterstitial(int away, bool duringVideo, bool shown)
+    [InlineData(31, "", true)]
+    [InlineData(10, "", false)]
+    [InlineData(31, "console ad r s", false)]
+    [InlineData(31, "console ad r s|wait 21|tap " + VideoClose + "|wait 0.5", false)]
+    public void BackFromBackgroundShowsTheWakeUpInterstitial(int away, string video, bool shown)
     {
         With(3, false, () =>
         {
             Home();
-            game.Run(duringVideo ? "console ad r s" : "", "pause", "wait " + away, "resume", "wait 1.5");
+            game.Run(video.Split('|').Concat(new[] { "pause", "wait " + away, "resume", "wait 1.5" }).ToArray());
             Assert.Equal(shown, Shown(Ad));
-            game.Run(shown ? "tap " + AdClose : "", duringVideo ? "tap " + VideoClose : "", "wait 3.5");
+            game.Run(shown ? "tap " + AdClose : "", Shown(Video) ? "tap " + VideoClose : "", "wait 3.5");
         });
     }
 

@@ -139,7 +139,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void PauseAndShopCoverTheHudUntilClosed()
+    public void PauseAndShopCoverTheHudUntilClosedOrTheBackKey()
     {
         Play(GameType.FLOW, 2);
         Listener scene = new GameObject("FlowController").AddComponent<Listener>();
@@ -148,7 +148,7 @@ public class LevelTests
         Assert.Contains("UIRoot/PauseView/btnResume [button]", shown);
         game.Run("tap " + Hud + "buttons/btnReset");
         Assert.Empty(scene.Heard);
-        game.Run("tap UIRoot/PauseView/btnResume", "tap " + Hud + "buttons/btnReset");
+        game.Run("key Escape", "tap " + Hud + "buttons/btnReset"); // the back key clicks Resume
         Assert.Equal(new[] { "reset" }, scene.Heard);
 
         game.Run("tap " + Hud + "top/gold");
@@ -198,7 +198,9 @@ public class LevelTests
         float idle = MonoSingleton<ServerConfig>.GetInstance().ServerData.global.hintGuideTime;
         game.Run("wait " + (idle - 5));
         Assert.False(hint.GetCurrentAnimatorStateInfo(0).IsName("ShakeReady"));
-        game.Run("wait 6");
+        game.Run("tap " + Hud + "top/txtLevel", "wait 6"); // a touch starts the idle time over
+        Assert.False(hint.GetCurrentAnimatorStateInfo(0).IsName("ShakeReady"));
+        game.Run("wait " + (idle - 5));
         Assert.True(hint.GetCurrentAnimatorStateInfo(0).IsName("ShakeReady"));
         game.GoHome();
     }
