@@ -187,13 +187,28 @@ public class HomeTests : IDisposable
     }
 
     [Fact]
-    public void TapOnAPlayedGameOpensSectionSelect()
+    public void TapOnAPlayedGameListsItsSectionsAndASectionStartsItsNextLevel()
     {
+        const string Sections = "UIRoot/SectionSelectView/scroll/content/";
+        GameData.GetGameLevelData().Clear(GameType.TANGRAM);
         GameData.GetGameLevelData().SetLevelCompleted(GameType.TANGRAM, 1, 0);
         game.GoHome();
-        game.Run("tap " + List + "TANGRAM", "wait 1");
+        string shown = game.Run("tap " + List + "TANGRAM", "wait 1", "show");
         Assert.IsType<SectionSelectContext>(Top);
         Assert.Equal((GameType.TANGRAM, "Home"), (LevelManager.gameType, SceneManager.GetActiveScene().name));
+        Assert.Contains("UIRoot/SectionSelectView/top/txtTitle text=\"Tangram\"", shown);
+        Assert.Contains(Sections + "Novice/txtProgress text=\"1/12\"", shown);
+        Assert.Contains(Sections + "Regular/txtProgress text=\"0/15\"", shown);
+        Assert.DoesNotContain(Sections + "Regular/lock", shown);
+        Assert.Contains(Sections + "Advanced/lock/Text text=\"LOCKED\"", shown);
+
+        shown = game.Run("key Escape", "wait 3", "show");
+        Assert.DoesNotContain("UIRoot/SectionSelectView", shown);
+        Assert.Contains(List + "TANGRAM [button]", shown);
+
+        game.Run("tap " + List + "TANGRAM", "wait 1", "tap " + Sections + "Novice", "wait 1");
+        Assert.Equal((GameType.TANGRAM, 1, 1), (LevelManager.gameType, LevelManager.currentSection, LevelManager.currentLevel));
+        Assert.NotEqual("Home", SceneManager.GetActiveScene().name);
         game.GoHome();
     }
 
