@@ -35,6 +35,17 @@ public class TaskData
         }
     }
 
+    /// <summary>
+    /// A counter's value, today's for a daily one; 0 when it was never counted.
+    /// </summary>
+    public static int GetCount(string key, bool daily)
+    {
+        CheckDay();
+        int count;
+        (daily ? Data.dailyCounts : Data.counts).TryGetValue(key, out count);
+        return count;
+    }
+
     public static void Add(string key, bool daily)
     {
         CheckDay();

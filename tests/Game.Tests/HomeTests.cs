@@ -226,19 +226,22 @@ public class HomeTests : IDisposable
     }
 
     [Theory]
-    [InlineData("btnSetting", typeof(SettingContext))]
-    [InlineData("playerInfo", typeof(PlayerLevelContext))]
-    [InlineData("gold", typeof(ShopContext))]
-    [InlineData("btnMission", typeof(MissionContext))]
-    [InlineData("btnTimeReward", typeof(SlotContext))]
-    public void HeaderButtonsOpenTheirScreens(string button, Type screen)
+    [InlineData("btnSetting", typeof(SettingContext), "SettingView/btnBack")]
+    [InlineData("playerInfo", typeof(PlayerLevelContext), "PlayerLevelView/btnClose")]
+    [InlineData("gold", typeof(ShopContext), "ShopView/btnClose")]
+    [InlineData("btnMission", typeof(MissionContext), "MissionView/btnClose")]
+    [InlineData("btnTimeReward", typeof(SlotContext), "SlotView/mask")]
+    public void HeaderButtonsOpenTheirScreensWhichTheirButtonsClose(string button, Type screen, string close)
     {
         int slots = HPrefs.GetValue<int>(HPrefs.KEY_SLOT_COUNT);
         game.Run(screen == typeof(SlotContext) ? "console addSlotCount" : "");
         game.GoHome();
+        BaseContext under = Top;
         game.Run("tap UIRoot/HomeView/top/" + button);
         Assert.IsType(screen, Top);
-        PopTop();
+        game.Run("tap UIRoot/" + close, "wait 1");
+        Assert.Same(under, Top);
+        Assert.Null(Commands.Find("UIRoot/" + close));
         HPrefs.SetValue(HPrefs.KEY_SLOT_COUNT, slots);
     }
 
@@ -307,6 +310,7 @@ public class HomeTests : IDisposable
     [Fact]
     public void LanguageChangeRenamesTheRows()
     {
+        const string Languages = "UIRoot/LanguageSettingView/list/";
         LanguagesManager languages = MonoSingleton<LanguagesManager>.Instance;
         enLanguage old = languages.LanguageType;
         AtLevel(5, () =>
@@ -314,11 +318,20 @@ public class HomeTests : IDisposable
             game.GoHome();
             try
             {
-                languages.LanguageType = enLanguage.zh;
-                string shown = game.Run("show");
+                game.Run("tap UIRoot/HomeView/top/btnSetting", "tap UIRoot/SettingView/btnLanguage", "tap " + Languages + "zh", "wait 1");
+                Assert.IsType<SettingContext>(Top);
+                string shown = game.Run("tap UIRoot/SettingView/btnBack", "wait 1", "show");
+                Assert.DoesNotContain("UIRoot/SettingView", shown);
                 Assert.Contains(List + "CHALLENGE/contUnlock/txtGameName text=\"CHALLENGE\"", shown);
                 Assert.Contains(List + "FLOW/contUnlock/txtGameName text=\"连线\"", shown);
                 Assert.Contains(List + "BLENDOKU/contUnlock/txtGameName text=\"色彩拼图\"", shown);
+
+                game.Run("tap UIRoot/HomeView/top/btnSetting", "tap UIRoot/SettingView/btnLanguage");
+                Assert.NotNull(Commands.Find(Languages + "zh/imgMark"));
+                Assert.Null(Commands.Find(Languages + "en/imgMark"));
+                shown = game.Run("tap " + Languages + "en", "tap UIRoot/SettingView/btnBack", "wait 1", "show");
+                Assert.Contains(List + "FLOW/contUnlock/txtGameName text=\"Flow\"", shown);
+                Assert.Equal((int)enLanguage.en, HPrefs.GetValue<int>("KEY_LANGUAGE"));
             }
             finally { languages.LanguageType = old; }
         });

@@ -46,7 +46,7 @@ public class LevelTests
 
     static int Coin => GameData.GetPlayerData().Coin;
 
-    static string Logged(Action run)
+    internal static string Logged(Action run)
     {
         TextWriter stderr = System.Console.Error;
         StringWriter log = new StringWriter();
@@ -153,8 +153,11 @@ public class LevelTests
 
         game.Run("tap " + Hud + "top/gold");
         Assert.NotNull(Commands.Find("UIRoot/ShopView"));
-        Singleton<ContextManager>.Instance.Pop(UIType.ShopView, true);
+        game.Run("tap " + Hud + "buttons/btnReset");
+        Assert.Single(scene.Heard);
+        game.Run("tap UIRoot/ShopView/btnClose", "wait 1", "tap " + Hud + "buttons/btnReset");
         Assert.Null(Commands.Find("UIRoot/ShopView"));
+        Assert.Equal(new[] { "reset", "reset" }, scene.Heard);
         game.GoHome();
     }
 
@@ -173,12 +176,17 @@ public class LevelTests
             Assert.Empty(scene.Heard);
             Assert.NotNull(Commands.Find("UIRoot/ShopView"));
 
-            // Coins gained during the level fly to the HUD's counter.
-            Singleton<ContextManager>.Instance.Pop(UIType.ShopView, true);
+            // Coins gained during the level fly to the HUD's counter; then the hint and Home work again.
+            game.Run("tap UIRoot/ShopView/btnClose", "wait 1");
             string log = Logged(() => game.Run("console addcoin " + spare, "wait 2"));
             spare = 0;
             Assert.DoesNotContain("[Exception]", log);
             Assert.Contains(Hud + "top/gold/txtGold text=\"" + Coin + "\"", game.Run("show"));
+            before = Coin;
+            game.Run("tap " + Hud + "buttons/btnHint");
+            Assert.Equal(new[] { "hint" }, scene.Heard);
+            Assert.Equal(before - GameData.GetHintCoin(), Coin);
+            Assert.Contains("UIRoot/HomeView/scroll", game.Run("tap " + Hud + "top/btnHome", "wait 3", "show"));
         }
         finally
         {

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using Pelvavik;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -32,25 +33,70 @@ public class PurchaseTests
         Assert.Equal("$4.99", IAPConfig.GetLocalizedPrice(IAPConfig.ID_660_COIN));
     }
 
-    [Theory]
-    [InlineData(false, false, "remove_ads_1_99 240_coins_1_99 660_coins_4_99 1440_coins_9_99 3120_coins_19_99")]
-    [InlineData(true, true, "480_coins_1_99_discount 240_coins_1_99 660_coins_4_99 1440_coins_9_99 3120_coins_19_99")]
-    public void TheShopListAddsTheFridayItemAndHidesRemoveAdsOnceBought(bool friday, bool noAds, string ids)
+    /// <summary>
+    /// Runs body with the game's clock at noon on a Friday (or on the Saturday after it), then gives the clock back.
+    /// </summary>
+    static void OnFriday(bool friday, Action body)
     {
         FieldInfo clock = typeof(DateTimeManager).GetField("_datetime", BindingFlags.NonPublic | BindingFlags.Instance);
         DateTime today = DateTime.Today.AddHours(12);
         int toFriday = ((int)DayOfWeek.Friday - (int)today.DayOfWeek + 7) % 7;
         clock.SetValue(DateTimeManager.Instance, new Clock { Now = today.AddDays(friday ? toFriday : toFriday + 1) });
-        HPrefs.SetValue("PUZZLEBOX_NO_AD_BOUGHT", noAds ? 1 : 0);
         try
         {
-            Assert.Equal(ids, string.Join(" ", IAPManager.GetShopIAPItems().Select(i => i.id)));
+            body();
         }
         finally
         {
             clock.SetValue(DateTimeManager.Instance, null);
+        }
+    }
+
+    [Theory]
+    [InlineData(false, false, "remove_ads_1_99 240_coins_1_99 660_coins_4_99 1440_coins_9_99 3120_coins_19_99")]
+    [InlineData(true, true, "480_coins_1_99_discount 240_coins_1_99 660_coins_4_99 1440_coins_9_99 3120_coins_19_99")]
+    public void TheShopListAddsTheFridayItemAndHidesRemoveAdsOnceBought(bool friday, bool noAds, string ids)
+    {
+        HPrefs.SetValue("PUZZLEBOX_NO_AD_BOUGHT", noAds ? 1 : 0);
+        try
+        {
+            OnFriday(friday, () => Assert.Equal(ids, string.Join(" ", IAPManager.GetShopIAPItems().Select(i => i.id))));
+        }
+        finally
+        {
             HPrefs.SetValue("PUZZLEBOX_NO_AD_BOUGHT", 0);
         }
+    }
+
+    [Fact]
+    public void TheShopShowsEachProductAndAnUnpaidBuyLeavesTheCoins()
+    {
+        const string Shop = "UIRoot/ShopView/", Items = Shop + "list/content/";
+        game.GoHome();
+        BaseContext under = Singleton<ContextManager>.Instance.PeekOrNull();
+        int coins = GameData.GetPlayerData().Coin;
+        OnFriday(true, () =>
+        {
+            string shown = game.Run("tap UIRoot/HomeView/top/gold", "wait 1", "show");
+            Assert.Contains(Shop + "gold/txtCoin text=\"" + coins + "\"", shown);
+            Assert.Equal(IAPManager.GetShopIAPItems().Select(i => i.id), Regex.Matches(shown, Regex.Escape(Items) + "([^/]+)/").Select(m => m.Groups[1].Value).Distinct());
+            Assert.Contains(Items + "480_coins_1_99_discount/txtTitle text=\"480 coins\"", shown);
+            Assert.Contains(Items + "480_coins_1_99_discount/txtDesc text=\"100% extra\"", shown);
+            Assert.Contains(Items + "480_coins_1_99_discount/txtOriginalPrice text=\"$3.98\"", shown);
+            Assert.Contains(Items + "480_coins_1_99_discount/txtCountDown text=\"11:59:59\"", shown);
+            Assert.Contains(Items + "660_coins_4_99/btnBuy/txtPrice text=\"$4.99\"", shown);
+            Assert.DoesNotContain(Items + "660_coins_4_99/txtOriginalPrice", shown);
+            Assert.DoesNotContain(Items + "660_coins_4_99/txtCountDown", shown);
+            Assert.Equal(new[] { true, false, true, false }, new[] { "660_coins_4_99/imgHot", "660_coins_4_99/imgBest", "3120_coins_19_99/imgBest", "240_coins_1_99/imgHighlight" }
+                .Select(mark => Commands.Find(Items + mark) != null));
+
+            string log = LevelTests.Logged(() => game.Run("tap " + Items + "660_coins_4_99/btnBuy", "wait 1"));
+            Assert.Contains("Purchase failed: 660_coins_4_99", log);
+        });
+        Assert.Equal(coins, GameData.GetPlayerData().Coin);
+        Assert.IsType<ShopContext>(Singleton<ContextManager>.Instance.PeekOrNull());
+        Assert.DoesNotContain(Shop, game.Run("tap " + Shop + "btnClose", "wait 1", "show"));
+        Assert.Same(under, Singleton<ContextManager>.Instance.PeekOrNull());
     }
 
     [Fact]
