@@ -146,7 +146,7 @@ public class HomeTests : IDisposable
         {
             GameData.GetGameUnLockData().DoUnlockGame("KAMI", enUnlockGameType.buy);
             UIQueueTempData.UnlockGame.Remove("KAMI");
-            if (Top is UnLockNewGameContext) PopTop();
+            if (Top is UnLockNewGameContext) game.Run("tap UIRoot/UnLockNewGameView/btnOk");
             UnityEngine.PlayerPrefs.Save();
             string dir = Path.Combine(Path.GetTempPath(), "home-unlock-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
@@ -158,17 +158,18 @@ public class HomeTests : IDisposable
     }
 
     [Theory]
-    [InlineData("DOTLINE", typeof(UnLockGameContext))]
-    [InlineData("KAMI", typeof(UnLockVideoGameContext))]
-    public void TapOnALockedGameOpensItsUnlockDialog(string type, Type dialog)
+    [InlineData("DOTLINE", typeof(UnLockGameContext), "UnLockGameView/txtLevel text=\"LV.3\"")]
+    [InlineData("KAMI", typeof(UnLockVideoGameContext), "UnLockVideoGameView/txtGameName text=\"Kami\"")]
+    public void TapOnALockedGameOpensItsUnlockDialog(string type, Type dialog, string text)
     {
         GameData.SetLastPlayGame(GameType.FLOW);
         WithUnlock(type, false, () =>
         {
             game.GoHome();
-            game.Run("tap " + List + type);
+            Assert.Contains("UIRoot/" + text, game.Run("tap " + List + type, "show"));
             Assert.IsType(dialog, Top);
-            PopTop();
+            game.Run("tap UIRoot/" + Top.ViewType.Name + "/btnClose");
+            Assert.IsType<HomeContext>(Top);
         });
         Assert.Equal(type, LevelManager.gameType.ToString());
         Assert.Equal(GameType.FLOW, GameData.GetLastPlayGame());
@@ -215,11 +216,35 @@ public class HomeTests : IDisposable
                 if (entries == 0)
                 {
                     Assert.IsType<AddChallengeCountContent>(Top);
+                    game.Run("tap UIRoot/AddChallengeCountView/btnClose");
+                    Assert.IsNotType<AddChallengeCountContent>(Top);
                     return;
                 }
                 Assert.Equal((true, today.GetGameType(), today.sectionID, today.levelIndex),
                     (LevelManager.isChallenge, LevelManager.gameType, LevelManager.currentSection, LevelManager.currentLevel));
                 Assert.NotEqual("Home", SceneManager.GetActiveScene().name);
+            });
+        }
+        finally { today.countByToDay = count; }
+    }
+
+    [Fact]
+    public void AVideoAddsAChallengeEntryAndStartsTheDaysListAgainWhenItIsUsedUp()
+    {
+        ChallengeLevelData today = ChallengeController.LevelData;
+        int count = today.countByToDay;
+        (today.index, today.countByToDay) = (today.gameTypes.Count, 0);
+        try
+        {
+            AtLevel(5, () =>
+            {
+                game.GoHome();
+                game.Run("tap " + List + "CHALLENGE", "tap UIRoot/AddChallengeCountView/btnWatch", "wait 21", ResultsTests.CloseVideo, "wait 1");
+                Assert.IsNotType<AddChallengeCountContent>(Top);
+                Assert.Equal((0, 1), (today.index, HPrefs.GetValue<ChallengeLevelData>(HPrefs.KEY_CHALLENGE_LEVEL_DATA).countByToDay));
+                game.Run("tap " + List + "CHALLENGE", "wait 1");
+                Assert.Equal((true, today.GetGameType(), today.sectionID, today.levelIndex),
+                    (LevelManager.isChallenge, LevelManager.gameType, LevelManager.currentSection, LevelManager.currentLevel));
             });
         }
         finally { today.countByToDay = count; }
@@ -297,10 +322,32 @@ public class HomeTests : IDisposable
             Assert.IsType<UnLockGameContext>(Top);
             GameData.GetGameUnLockData().DoUnlockGame("DOTLINE", enUnlockGameType.buy);
             Assert.Equal("DOTLINE", Assert.IsType<UnLockNewGameContext>(Top).gameType);
-            HUIEventManager.Instance.DispatchUIEvent(enUIEventID.UI_Refresh_UnLockGame, new stUIEventParams { str_gameType = "DOTLINE" });
-            Assert.DoesNotContain(List + "DOTLINE/contUnlock/contLock", game.Run("show"));
-            PopTop();
-            Assert.IsNotType<UnLockGameContext>(Top);
+            string shown = game.Run("show");
+            Assert.Contains("UIRoot/UnLockNewGameView/txtGameName text=\"Dot Line\"", shown);
+            Assert.Contains(List + "DOTLINE/contUnlock/contLock", shown);
+            Assert.DoesNotContain(List + "DOTLINE/contUnlock/contLock", game.Run("tap UIRoot/UnLockNewGameView/btnOk", "show"));
+            Assert.IsType<HomeContext>(Top);
+        });
+    }
+
+    [Fact]
+    public void WatchingItsVideosUnlocksAVideoGameAVideoClosedEarlyCountsNothing()
+    {
+        const string V = "UIRoot/UnLockVideoGameView/";
+        VideoGameUnlockData videos = GameData.Instance.VideoGameUnlockData;
+        WithUnlock("KAMI", false, () =>
+        {
+            game.GoHome();
+            int watched = videos.GetCountByGameType(GameType.KAMI);
+            string shown = game.Run("tap " + List + "KAMI", "tap " + V + "btnWatch", "wait 5", ResultsTests.CloseVideo, "wait 1", "show");
+            Assert.Contains(V + "txtCount text=\"" + watched + "/3\"", shown);
+            do
+            {
+                game.Run("tap " + V + "btnWatch", "wait 21", ResultsTests.CloseVideo, "wait 1");
+            } while (++watched < 3);
+            Assert.Equal((watched, "KAMI"), (videos.GetCountByGameType(GameType.KAMI), Assert.IsType<UnLockNewGameContext>(Top).gameType));
+            Assert.True(GameData.GetGameUnLockData().IsUnlock("KAMI"));
+            Assert.DoesNotContain(List + "KAMI/contUnlock/contLock", game.Run("tap UIRoot/UnLockNewGameView/btnOk", "show"));
         });
     }
 
