@@ -53,8 +53,9 @@ public class DialogTests
         GameData.LastAdForRewardVideo = DateTime.Now.AddHours(-1);
 
         string home = game.GoHome();
-        Assert.Contains("UIRoot/NewFeaturesView", home);
+        Assert.Contains("UIRoot/NewFeaturesView/txtGames text=\"Kami\"", home);
         Assert.DoesNotContain("UIRoot/NewPlayerRewardsView", home);
+        Assert.DoesNotContain("UIRoot/NewFeaturesView", game.Run("tap UIRoot/NewFeaturesView/btnClose", "wait 1", "show"));
 
         Assert.Contains("UIRoot/UnLockNewGameView", game.GoHome());
         Assert.Equal("KAMI", Assert.IsType<UnLockNewGameContext>(Top).gameType);
@@ -63,11 +64,12 @@ public class DialogTests
         Assert.Contains("UIRoot/NewPlayerRewardsView", home);
         Assert.DoesNotContain("UIRoot/VideoADPromoView_3", home);
 
-        // Taken today (as the reward view does): the video promo, due since the last one 2 hours ago, comes next.
-        GameData.SetLastGetNewPlayerRewardsTime(DateTime.Now);
+        // Taken today: the video promo, due since the last one 2 hours ago, comes next.
+        game.Run("tap UIRoot/NewPlayerRewardsView/btnClaim", "wait 1");
         home = game.GoHome();
         Assert.Contains("UIRoot/VideoADPromoView_3", home);
         Assert.True(DateTimeManager.Instance.IsToDay(DateTimeManager.KEY_VideoADPromoLastDate));
+        Assert.DoesNotContain("UIRoot/VideoADPromoView_3", game.Run("tap UIRoot/VideoADPromoView_3/btnClose", "wait 1", "show"));
 
         // The no-ads offer: once a day from LocalData's level count on.
         DateTimeManager.Instance.SaveTime(DateTimeManager.KEY_NoAdDialogLastDate, -24);
@@ -75,26 +77,70 @@ public class DialogTests
         LocalData.Instance.NoAdsDialog_FromLevelStart = GameData.GelAllCompletedLevels();
         Assert.Contains("UIRoot/NoAdView", game.GoHome());
         LocalData.Instance.NoAdsDialog_FromLevelStart = fromLevel;
+        Assert.DoesNotContain("UIRoot/NoAdView", game.Run("tap UIRoot/NoAdView/btnClose", "wait 1", "show"));
 
         game.GoHome();
         Assert.IsType<HomeContext>(Top);
     }
 
     [Theory]
-    [InlineData(0, 1, 1, true)]   // a cycle just started
-    [InlineData(1, 0, 0, false)]  // today's reward taken
-    [InlineData(3, 3, 1, true)]   // the next day
-    [InlineData(7, 7, 1, false)]  // all seven taken (the server's circle switch is off)
-    [InlineData(2, 8, 1, false)]  // the seven days are over
-    public void TheNewPlayerRewardIsDueOnceADayThroughItsCycle(int taken, int firstDaysAgo, int lastDaysAgo, bool due)
+    [InlineData(0, 1, 1, "coin20")]  // a cycle just started
+    [InlineData(1, 0, 0, null)]      // today's reward taken
+    [InlineData(3, 3, 1, "halfOff1")] // the next day
+    [InlineData(7, 7, 1, "coin20")]  // all seven taken: the server's circle switch starts a new cycle
+    [InlineData(2, 8, 1, "coin20")]  // the seven days are over: a new cycle too
+    public void TheNewPlayerRewardIsDueOnceADayThroughItsCycle(int taken, int firstDaysAgo, int lastDaysAgo, string reward)
     {
         GameData data = GameData.Instance;
         (int t, DateTime first, DateTime last) = (data.mNewPlayerRewardsTimes, data.mFirstGetNewPlayerRewardTime, data.mLastGetNewPlayerRewardTime);
         (data.mNewPlayerRewardsTimes, data.mFirstGetNewPlayerRewardTime, data.mLastGetNewPlayerRewardTime) = (taken, DateTime.Now.AddDays(-firstDaysAgo), DateTime.Now.AddDays(-lastDaysAgo));
 
-        Assert.Equal(due, MonoSingleton<NewPlayerRewardLogic>.Instance.NeedShow());
-        if (due) Assert.Equal(new[] { "coin20", "xp10", "coin30", "halfOff1" }[taken], MonoSingleton<NewPlayerRewardLogic>.Instance.GetRewards());
+        Assert.Equal(reward != null, MonoSingleton<NewPlayerRewardLogic>.Instance.NeedShow());
+        if (reward != null) Assert.Equal(reward, MonoSingleton<NewPlayerRewardLogic>.Instance.GetRewards());
         (data.mNewPlayerRewardsTimes, data.mFirstGetNewPlayerRewardTime, data.mLastGetNewPlayerRewardTime) = (t, first, last);
+    }
+
+    [Fact]
+    public void ClaimingTheNewPlayerRewardAddsTheDaysCoinsOnceADay()
+    {
+        NothingDue();
+        GameData data = GameData.Instance;
+        (data.mNewPlayerRewardsTimes, data.mFirstGetNewPlayerRewardTime, data.mLastGetNewPlayerRewardTime) = (2, DateTime.Now.AddDays(-2), DateTime.Now.AddDays(-1));
+        int coins = GameData.GetPlayerData().Coin;
+
+        Assert.Contains("UIRoot/NewPlayerRewardsView/txtReward text=\"30\"", game.GoHome());
+        Assert.DoesNotContain("UIRoot/NewPlayerRewardsView", game.Run("tap UIRoot/NewPlayerRewardsView/btnClaim", "wait 1", "show"));
+        Assert.Equal(coins + 30, GameData.GetPlayerData().Coin);
+        Assert.Equal(3, GameData.GetNewPlayerRewardsTimes());
+        Assert.DoesNotContain("UIRoot/NewPlayerRewardsView", game.GoHome());
+    }
+
+    [Fact]
+    public void InALevelTheNoAdsOfferFailsToBuyWithTheUnpaidStoreAndClosedGivesTheHudBack()
+    {
+        NothingDue();
+        game.GoHome();
+        // Due from now on (Home would show it first).
+        DateTimeManager.Instance.SaveTime(DateTimeManager.KEY_NoAdDialogLastDate, -24);
+        int fromLevel = LocalData.Instance.NoAdsDialog_FromLevelStart;
+        LocalData.Instance.NoAdsDialog_FromLevelStart = GameData.GelAllCompletedLevels();
+        LevelManager.playGame(GameType.FLOW, GameConfig.GetFirstSection(GameType.FLOW).Id, 1);
+        string level = game.Run("wait 3", "show");
+        LocalData.Instance.NoAdsDialog_FromLevelStart = fromLevel;
+        Assert.Contains("UIRoot/NoAdView/txtTitle text=\"Remove Ads\"", level);
+        Assert.Contains("UIRoot/NoAdView/btnBuy/txtPrice text=\"$1.99\"", level);
+        int coins = GameData.GetPlayerData().Coin;
+
+        // Covered, the HUD does nothing; the buy fails and the offer stays.
+        Assert.Contains("UIRoot/NoAdView", game.Run("tap UIRoot/GameView/buttons/btnHint", "tap UIRoot/NoAdView/btnBuy", "wait 1", "show"));
+        Assert.False(GameData.HasBoughtNoAd());
+        Assert.Equal(coins, GameData.GetPlayerData().Coin);
+
+        string hud = game.Run("tap UIRoot/NoAdView/btnClose", "wait 1", "tap UIRoot/GameView/buttons/btnHint", "tap UIRoot/GameView/top/btnPause", "wait 1", "show");
+        Assert.DoesNotContain("UIRoot/NoAdView", hud);
+        Assert.Contains("UIRoot/PauseView/btnResume [button]", hud);
+        Assert.Equal(coins - GameData.GetHintCoin(), GameData.GetPlayerData().Coin);
+        game.GoHome();
     }
 
     [Fact]
@@ -137,6 +183,7 @@ public class DialogTests
         GameData.IsCoinTipUser = true;
         Assert.Contains("UIRoot/DiscountView", PlayLevel(game));
         Assert.Equal(DateTime.Now.Date, HPrefs.GetValue<DateTime>("PUZZLEBOX_LAST_DISCOUNTVIEW_SHOWTIME").Date);
+        Assert.DoesNotContain("UIRoot/DiscountView", game.Run("tap UIRoot/DiscountView/btnClose", "wait 1", "show"));
         game.GoHome();
     }
 

@@ -19,7 +19,10 @@ public class GameFixture
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", DataPath);
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
         Scenes.Boot();
-        Run("wait 1", "tap InterstitialDisplay(Clone)/InterstitialDisplay/bg/Close", "wait 10");
+        Run("wait 1", "tap InterstitialDisplay(Clone)/InterstitialDisplay/bg/Close", "wait 10", "tap UIRoot/NewFeaturesView/btnClose");
+        // A new player's reward comes on the next Home: taken, so that no test meets it unasked.
+        GoHome();
+        Run("tap UIRoot/NewPlayerRewardsView/btnClaim", "wait 1");
     }
 
     /// <summary>

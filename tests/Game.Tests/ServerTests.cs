@@ -177,8 +177,10 @@ public class ServerTests : IClassFixture<ServerFixture>
     public void CrossPromotionShowsTheFirstOfferAndPostsItsShowClickAndCloseEvents()
     {
         string data = NewDataPath();
-        // Home shows one dialog a start: new features on the first, the video promo on the second.
+        // Home shows one dialog a start: new features on the first, the new-player reward (taken) on the second,
+        // the video promo on the third.
         GameFixture.RunPlayer(data, null, Start());
+        GameFixture.RunPlayer(data, null, Start("tap UIRoot/NewPlayerRewardsView/btnClaim"));
         GameFixture.RunPlayer(data, null, Start());
         (string clicked, string served) = Online(data, "show", "tap PromotionDialog(Clone)/image", "wait 1", "show");
 
