@@ -2,8 +2,8 @@ using Pelvavik;
 using UnityEngine.Purchasing;
 
 /// <summary>
-/// A dialog offering one store product, bought as PromotionsActivityView buys: IAPManager grants
-/// the goods, and a purchase closes the offer while it is showing.
+/// A screen offering store products, bought as PromotionsActivityView buys: IAPManager grants the
+/// goods, and a purchase closes the offer while it is showing (the shop lists its items again instead).
 /// </summary>
 public abstract class PurchaseOfferView : AnimateView
 {
@@ -30,7 +30,7 @@ public abstract class PurchaseOfferView : AnimateView
         IAPManager.instance.PurchaseButtonClick(productID, IAPPage.Promotion, IAPFrom.promotion);
     }
 
-    private void OnPurchaseSuccess(Product product)
+    protected virtual void OnPurchaseSuccess(Product product)
     {
         OnClose();
     }

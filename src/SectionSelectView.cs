@@ -101,8 +101,15 @@ public class SectionSelectView : AnimateView
         LevelManager.playGame(gameType, section.Id, progress < section.Count ? progress : 0);
     }
 
+    /// <summary>
+    /// The back key clicks every open screen's back button: the list leaves only when it is on top.
+    /// </summary>
     public void OnBackClicked()
     {
+        if (Singleton<ContextManager>.Instance.PeekOrNull() != mContext)
+        {
+            return;
+        }
         Singleton<ContextManager>.Instance.PopAll(null);
         Singleton<ContextManager>.Instance.Push(new HomeContext());
     }

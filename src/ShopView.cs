@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// The coin shop: the player's coins and one item per product of IAPManager.GetShopIAPItems; the
 /// list is rebuilt after a purchase. Restore asks the store for earlier purchases.
 /// </summary>
-public class ShopView : AnimateView
+public class ShopView : PurchaseOfferView
 {
     /// <summary>
     /// Set by IAPManager when the player starts a purchase.
@@ -23,32 +23,11 @@ public class ShopView : AnimateView
 
     private ShopContext context;
 
-    /// <summary>
-    /// Registered while the shop shows, as PromotionsActivityView does.
-    /// </summary>
-    private void OnEnable()
-    {
-        IAPManager.instance.RegisterPurchaseEvent(OnPurchaseSuccess);
-    }
-
-    private void OnDisable()
-    {
-        if (IAPManager.instance != null)
-        {
-            IAPManager.instance.UnRegisterPurchaseEvent(OnPurchaseSuccess);
-        }
-    }
-
     public override void OnEnter(BaseContext context)
     {
         this.context = context as ShopContext;
         base.OnEnter(context);
         Refresh();
-    }
-
-    protected override void OnExitAnimateEnd(BaseContext context)
-    {
-        SetActive(false);
     }
 
     private void Refresh()
@@ -72,7 +51,7 @@ public class ShopView : AnimateView
     /// <summary>
     /// IAPManager has granted the goods by then.
     /// </summary>
-    private void OnPurchaseSuccess(Product product)
+    protected override void OnPurchaseSuccess(Product product)
     {
         Refresh();
     }
@@ -82,7 +61,7 @@ public class ShopView : AnimateView
         IAPManager.instance.RestoreButtonClick();
     }
 
-    public void OnBtnCloseClicked()
+    public override void OnClose()
     {
         UIPopSelf(UIType.ShopView);
     }

@@ -31,8 +31,6 @@ public class HomeTests : IDisposable
 
     static PlayerData Player => GameData.GetPlayerData();
 
-    static void PopTop() => Singleton<ContextManager>.Instance.Pop(Top.ViewType, true);
-
     /// <summary>
     /// Runs body with the game locked (or unlocked), then puts the unlock back as it was.
     /// </summary>
@@ -203,6 +201,9 @@ public class HomeTests : IDisposable
         Assert.DoesNotContain(Sections + "Regular/lock", shown);
         Assert.Contains(Sections + "Advanced/lock/Text text=\"LOCKED\"", shown);
 
+        // The back key closes the locked section's dialog alone, then leaves the list.
+        game.Run("tap " + Sections + "Advanced", "wait 1", "key Escape", "wait 1");
+        Assert.IsType<SectionSelectContext>(Top);
         shown = game.Run("key Escape", "wait 3", "show");
         Assert.DoesNotContain("UIRoot/SectionSelectView", shown);
         Assert.Contains(List + "TANGRAM [button]", shown);
