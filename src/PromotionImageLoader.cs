@@ -97,7 +97,11 @@ public class PromotionImageLoader
                 Texture2D myTexture = new Texture2D(256, 256);
                 myTexture.wrapMode = TextureWrapMode.Repeat;
 
-                myTexture.LoadImage(webRequest.downloadHandler.data);
+                if (!myTexture.LoadImage(webRequest.downloadHandler.data))
+                {
+                    failCount++;
+                    continue;
+                }
 
                 //save file
                 byte[] byteArray = myTexture.EncodeToJPG();

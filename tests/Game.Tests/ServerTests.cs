@@ -201,6 +201,28 @@ public class ServerTests : IClassFixture<ServerFixture>
     }
 
     [Fact]
+    public void APromotionImageTheServerAnswersWithAnErrorPageIsNeitherCachedNorShown()
+    {
+        string url = "http://www.promo-api.example/img/missing_v.png";
+        string loaded = url;
+        Sprite sprite = null;
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+        try
+        {
+            PromotionImageLoader.instance.loadImage(PromotionUtil.instance, url, (_url, _sprite) => { loaded = _url; sprite = _sprite; });
+            game.Run("wait 1");
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+        }
+
+        Assert.Null(loaded);
+        Assert.Null(sprite);
+        Assert.False(File.Exists(PromotionImageLoader.instance.path + url.GetHashCode()));
+    }
+
+    [Fact]
     public void ShareFromTheResultsScreenHandsTheLevelCardTextAndLinkToTheShareSheet()
     {
         game.GoHome();
