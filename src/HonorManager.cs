@@ -166,6 +166,7 @@ public class HonorManager
 		url = String.Format(url, SystemInfo.deviceUniqueIdentifier.ToLower(), GameData.GetPlayerData().Level);
 		NetManager.Get(url, (_url, _data) =>
         {
+            bool reported = false;
             try
             {
 				String json = System.Text.Encoding.UTF8.GetString(_data);
@@ -182,6 +183,7 @@ public class HonorManager
                     setPassedPlayers(exceed);
                     if (onFinish != null)
                     {
+						reported = true;
 						onFinish(true);
                     }
                 }
@@ -196,7 +198,7 @@ public class HonorManager
             }
             catch (Exception)
             {
-                if (onFinish != null)
+                if (onFinish != null && !reported)
                 {
 					onFinish(false);
                 }

@@ -88,7 +88,7 @@ public class HonorView : BaseView
 
 		// The percent text is redrawn once the server replies successfully.
 		HonorManager.getUserExceed (delegate(bool success) {
-			if (success) {
+			if (success && this != null) {
 				setHonorDes ();
 			}
 		});

@@ -80,7 +80,7 @@ public class PromotionImageLoader
 
         // Runs the request at most RETRY_COUNT times, and both network errors and decode errors
         // count toward the limit.
-        while (failCount < RETRY_COUNT)
+        while (!isLoad && failCount < RETRY_COUNT)
         {
             UnityWebRequest webRequest = UnityWebRequest.GetTexture(url);
             webRequest.timeout = DOWNLOAD_TIME_OUT;
@@ -88,6 +88,7 @@ public class PromotionImageLoader
 
             if(webRequest.isError)
             {
+                webRequest.Dispose();
                 failCount++;
                 continue;
             }
@@ -110,14 +111,18 @@ public class PromotionImageLoader
                 Sprite sprite = Sprite.Create(myTexture, new Rect(0, 0, myTexture.width, myTexture.height), new Vector2(0, 0));
                 spriteCache.Set(url.GetHashCode(), sprite);
 
+                isLoad = true;
                 onImageLoadFinish(url,sprite);
 
-                isLoad = true;
                 break;
             }
             catch (Exception e)
             {
                 failCount++;
+            }
+            finally
+            {
+                webRequest.Dispose();
             }
         }
 
@@ -140,6 +145,7 @@ public class PromotionImageLoader
         yield return www;
 
         Texture2D texture = www.texture;
+        www.Dispose();
         //创建一个sprite
         Sprite mSp = Sprite.Create(texture, new Rect(0.0f, 0.0f, texture.width, texture.height), new Vector2(0, 0));
 

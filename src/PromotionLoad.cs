@@ -78,6 +78,7 @@ public class PromotionLoad
             {
                 if (webRequest.error != null)
                 {
+                    webRequest.Dispose();
                     failCount++;
                 }
                 else
@@ -113,6 +114,10 @@ public class PromotionLoad
                     catch (Exception e)
                     {
                         failCount++;
+                    }
+                    finally
+                    {
+                        webRequest.Dispose();
                     }
                 }
                 webRequest = null;

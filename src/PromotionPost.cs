@@ -76,6 +76,7 @@ public class PromotionPost
             yield return postData;
             if (postData.error != null)
             {
+                postData.Dispose();
                 failCount++;
                 // After three failures in a row the head event is dropped, so one bad post cannot
                 // block the queue forever.
@@ -88,6 +89,7 @@ public class PromotionPost
             }
             else
             {
+                postData.Dispose();
                 datas.RemoveAt(0);
                 failCount = 0;
             }

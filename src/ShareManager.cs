@@ -90,6 +90,7 @@ public class ShareManager : BaseMonoSingleton<ShareManager> {
         texture.ReadPixels(new Rect(x, y, width, height), 0, 0);    //从激活的renderTexture读取像素
         texture.Apply(); //应用像素到texture，如后续不修改Texture内容，设置flase释放内存
         byte[] bytes = texture.EncodeToPNG();   //将Texture编码为PNG
+        Destroy(texture);
         
         camera.targetTexture = null;
         RenderTexture.active = null; //激活默认的renderTexture
@@ -156,6 +157,7 @@ public class ShareManager : BaseMonoSingleton<ShareManager> {
         screenShot.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
         screenShot.Apply();
         byte[] bytes = screenShot.EncodeToJPG();
+        Destroy(screenShot);
         // Always the same file name, so each screenshot replaces the last one.
         string filename = Application.persistentDataPath + "/" + "level_share" + ".jpg";
         File.WriteAllBytes(filename, bytes);

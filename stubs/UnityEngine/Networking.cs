@@ -81,7 +81,7 @@ namespace UnityEngine.Networking
         public string text => Encoding.UTF8.GetString(m_Data);
     }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         readonly string m_Url, m_Method;
         byte[] m_Body;
@@ -115,6 +115,8 @@ namespace UnityEngine.Networking
             });
             return m_Op;
         }
+
+        public void Dispose() { }
     }
 }
 
@@ -135,7 +137,7 @@ namespace UnityEngine
         public byte[] data => Encoding.UTF8.GetBytes(m_Data.ToString());
     }
 
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         Networking.WebResult m_Result;
 
@@ -158,5 +160,6 @@ namespace UnityEngine
         }
 
         public static string EscapeURL(string s) => WebUtility.UrlEncode(s);
+        public void Dispose() { }
     }
 }
