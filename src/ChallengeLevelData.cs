@@ -27,7 +27,7 @@ public class ChallengeLevelData
     /// <summary>
     /// 当日可游戏关卡
     /// </summary>
-    [ProtoMember(2, Name = "countByToDay")]
+    [ProtoMember(5, Name = "countByToDay")]
     [JsonProperty("countByToDay")]
     public int countByToDay = 0;
 

@@ -139,7 +139,7 @@ public class ConfigVersion
     }
 
     public override int GetHashCode() {
-        return base.GetHashCode();
+        return GameConfigVersion * 31 + ServerConfigVersion;
     }
 
     public override string ToString() {

@@ -13,7 +13,7 @@ public class ConsoleCommandInit : MonoBehaviour
         }), "修改出现老虎机的关卡间隔");
         Console.AddCommand("addSlotCount", new Console.MethodDelegate((args) =>
         {
-            HPrefs.SetValue("KEY_SLOT_COUNT", 1);
+            HPrefs.SetValue("KEY_SLOT_COUNT", HPrefs.GetValue<int>("KEY_SLOT_COUNT") + 1);
         }), "增加一次老虎机机会");
         Console.AddCommand("addChallengeCount", new Console.MethodDelegate((args) =>
         {

@@ -833,8 +833,9 @@ public class GameData
 
     public static int DecreaseVideoADCount()
     {
-        // The watch is counted before the remaining quota is read, so the return value already
-        // includes this watch. It also runs the day rollover.
+        // The day rollover runs first, then the watch is counted before the remaining quota is
+        // read, so the return value already includes this watch.
+        GetVideoADCountForToday();
         IncreaseVideoADWatchCount();
         return GetVideoADCountForToday();
     }

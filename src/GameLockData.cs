@@ -121,9 +121,7 @@ public class GameLockData : BaseMonoSingleton<GameLockData> {
         {
             if(gameLock.GameType == gameType)
             {
-                // Find returns 0 when nothing matches, so the "> 0" test treats section id 0 as
-                // never locked.
-                isLock |= gameLock.lockSections.Find(x => x == sectionId) > 0;
+                isLock |= gameLock.lockSections.Contains(sectionId);
                 break;
             }
         }

@@ -83,7 +83,7 @@ public sealed class HPrefs
     /// </summary>
     public static void SetValue<T>(string key, T value)  
     {
-        Type vType = value.GetType();
+        Type vType = value == null ? null : value.GetType();
         if (vType == typeof(string))
         {
             PlayerPrefs.SetString(key, value.ToString());
@@ -98,9 +98,9 @@ public sealed class HPrefs
         }
         else if (vType == typeof(long))
         {
-            // long values share the float slot, so a long must be read back with GetValue<long>,
-            // which also reads the float slot.
-            PlayerPrefs.SetFloat(key, Convert.ToSingle(value));
+            // long values go to the string slot as decimal text, so a long must be read back with
+            // GetValue<long>, which also reads the string slot.
+            PlayerPrefs.SetString(key, value.ToString());
         }
         else if (vType == typeof(bool))
         {
@@ -114,7 +114,7 @@ public sealed class HPrefs
         }
         else
         {
-            LogUtil.LogError("key:" + key + " type:" + value.GetType());
+            LogUtil.LogError("key:" + key + " type:" + typeof(T));
         }
     }
 
@@ -140,7 +140,7 @@ public sealed class HPrefs
         }
         else if (vType == typeof(long))
         {
-            var l = PlayerPrefs.GetFloat(key);
+            var l = long.Parse(PlayerPrefs.GetString(key, "0"));
             return (T)Convert.ChangeType(l, vType);
         }
         else if (vType != null)

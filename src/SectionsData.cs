@@ -532,8 +532,8 @@ public class GameEnterLevelRecordData
         List<EnterLevelRecord> game1Data = enterLevels.TryGet(g1);
         List<EnterLevelRecord> game2Data = enterLevels.TryGet(g2);
         
-        // Each side is replaced only when it has data; a missing side gets an empty list. When
-        // neither game type has data, no key is added.
+        // When only one side has data, it moves to the other and its own side gets an empty list.
+        // When neither game type has data, no key is added.
         if(game1Data != null)
         {
             if(game2Data == null)
@@ -547,6 +547,7 @@ public class GameEnterLevelRecordData
             if(game1Data == null)
             {
                 game1Data = new List<EnterLevelRecord>();
+                enterLevels[g1] = game2Data;
             }
             enterLevels[g2] = game1Data;
         }

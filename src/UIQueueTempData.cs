@@ -83,20 +83,20 @@ public class UIQueueTempData
     }
 
     /// <summary>
-    /// Drops invalid entries from the end only, until the last one has game info. Earlier invalid
+    /// Drops invalid entries from the front only, until the first one has game info. Later invalid
     /// entries stay. Removals here are not saved.
     /// </summary>
     public static bool HasWaitShowUnlockGame()
     {
         while (UnlockGame != null && UnlockGame.Count > 0)
         {
-            string gameTypeStr = UnlockGame[UnlockGame.Count - 1];
+            string gameTypeStr = UnlockGame[0];
             GameType gameType = gameTypeStr.ToGameType();
             if (GameConfig.GetGameInfo(gameType) != null)
             {
                 return true;
             }
-            UnlockGame.RemoveAt(UnlockGame.Count - 1);
+            UnlockGame.RemoveAt(0);
         }
         return false;
     }

@@ -85,7 +85,7 @@ namespace Pelvavik
         {
             get
             {
-                return Instance.isInitialized && (Instance.CacheGames != null || Instance.ResGames != null);
+                return Instance.isInitialized && (Instance.CacheGames != null || Instance._resGames != null);
             }
         }
 
@@ -166,7 +166,7 @@ namespace Pelvavik
         public static List<ResponseSection> GetSections(GameType gameType)
         {
             var gameInfo = GetGameInfo(gameType);
-            return gameInfo.Sections;
+            return gameInfo == null ? new List<ResponseSection>() : gameInfo.Sections;
         }
 
         /// <summary>
@@ -192,8 +192,8 @@ namespace Pelvavik
         {
             // "Last" means last in list order, not the highest id.
             List<ResponseSection> sections = GetSections(gameType);
-            ResponseSection lastSection = sections[sections.Count - 1];
-            bool bRet = lastSection.Id == sectionId;
+            ResponseSection lastSection = sections.Count > 0 ? sections[sections.Count - 1] : null;
+            bool bRet = lastSection != null && lastSection.Id == sectionId;
             return bRet;
         }
 
@@ -210,7 +210,7 @@ namespace Pelvavik
             if (sections.Count <= 0) return false;
             var section = sections.Find(s => s.Id == sectionId);
             // Level ids are zero-based: a section with Count 20 ends at levelId 19.
-            return section.Count == levelId + 1;
+            return section != null && section.Count == levelId + 1;
         }
 
         /// <summary>
@@ -298,8 +298,8 @@ namespace Pelvavik
             }
             catch (Exception ex)
             {
-                // Errors, including a failed decrypt of a cached file, end here and yield empty
-                // text. In that case the resource fallback is not tried for this call.
+                // Other errors end here and yield empty text. A cached file that fails to decrypt
+                // gives empty text above, so the resource fallback is still tried.
                 LogUtil.LogError(string.Format("GetSectionStr：{0}-{1}-{2}", gameType, sectionId, ex));
             }
             return text;
@@ -347,8 +347,8 @@ namespace Pelvavik
                 catch (Exception ex)
                 {
                     LogUtil.LogError("ex:" + ex + "  " + text);
-                    // Rethrown after logging so that GetSectionStr sees the failure.
-                    throw;
+                    // Empty text after logging, so that GetSectionStr falls back to the resource.
+                    text = string.Empty;
                 }
             }
 
@@ -391,6 +391,8 @@ namespace Pelvavik
                 catch (Exception ex)
                 {
                     LogUtil.LogError("ex:" + ex + "  " + text);
+                    // Text that failed to decode is not section data.
+                    text = string.Empty;
                 }
 
                 return text;
@@ -511,7 +513,7 @@ namespace Pelvavik
         public static List<ResponseSection> GetNormalSections(GameType gameType)
         {
             var game = GetGameInfo(gameType);
-            return game.GetSections(false);
+            return game == null ? new List<ResponseSection>() : game.GetSections(false);
         }
         /// <summary>
         /// 获取所有拓展节点
@@ -521,7 +523,7 @@ namespace Pelvavik
         public static List<ResponseSection> GetExtendSections(GameType gameType)
         {
             var game = GetGameInfo(gameType);
-            return game.GetSections(true);
+            return game == null ? new List<ResponseSection>() : game.GetSections(true);
         }
         /// <summary>
         /// 是否有拓展节点
@@ -531,7 +533,7 @@ namespace Pelvavik
         public static bool HasExtendSections(GameType gameType)
         {
             var game = GetGameInfo(gameType);
-            return game.GetSections(true).Count > 0;
+            return game != null && game.GetSections(true).Count > 0;
         }
         #endregion
     }

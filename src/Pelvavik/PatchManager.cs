@@ -249,6 +249,9 @@ namespace Pelvavik
             if (mHttpErrorCount > 0)
             {
                 LogUtil.LogError("[TestInfo]更新失败!!"+errorMsg);
+                // A level config is kept only once its sections are downloaded, which a failed
+                // patch never starts.
+                mTempGameConfig = null;
                 saveToFile();
                 CallPatchFinished(enPatchState.Failed, errorMsg);
             } 
@@ -523,8 +526,8 @@ namespace Pelvavik
                     if (downLoadCount > 0)
                     {
                         // Maps completion into the 30–50 range of the launch bar. E.g. total 4
-                        // with 1 left: label "4/4", value Lerp(30, 50, 0.75) = 45.
-                        LauncherView.SetProgress(string.Format("{0}/{1}", downLoadCount - downLoadList.Count + 1, downLoadCount), Mathf.RoundToInt(Mathf.Lerp(30f, 50f, (downLoadCount - downLoadList.Count) * 1f / downLoadCount)));
+                        // with 1 left: label "3/4", value Lerp(30, 50, 0.75) = 45.
+                        LauncherView.SetProgress(string.Format("{0}/{1}", downLoadCount - downLoadList.Count, downLoadCount), Mathf.RoundToInt(Mathf.Lerp(30f, 50f, (downLoadCount - downLoadList.Count) * 1f / downLoadCount)));
                     }
                     if (UseLog)
                     {

@@ -52,6 +52,16 @@ public class ChallengeTests
     }
 
     [Fact]
+    public void TodaysChallengeKeepsItsFieldsThroughTheProtobufSerializer()
+    {
+        ChallengeLevelData data = ChallengeController.LevelData;
+
+        ChallengeLevelData copy = ProtobufHelper.DeserializeObject<ChallengeLevelData>(ProtobufHelper.SerializeObject(data));
+
+        Assert.Equal(JsonHelper.SerializeObject(data), JsonHelper.SerializeObject(copy));
+    }
+
+    [Fact]
     public void CompletedLevelsShowProgressAndGoldAndOkAtTheEndPaysItAndUsesTheEntry()
     {
         ChallengeLevelData data = Start(0);

@@ -53,6 +53,14 @@ public class CoreDataTests
         Assert.Equal(7, HPrefs.GetValue("test_absent", 7));
     }
 
+    [Fact]
+    public void ALongPrefKeepsItsValue()
+    {
+        HPrefs.SetValue("test_long", 1700000000123L);
+
+        Assert.Equal(1700000000123L, HPrefs.GetValue<long>("test_long"));
+    }
+
     [Theory]
     [InlineData("coin_50", true, "coin", 50)]
     [InlineData("halfOff", true, "halfOff", -1)]

@@ -118,6 +118,55 @@ public class ServerTests : IClassFixture<ServerFixture>
     }
 
     [Fact]
+    public void ALevelConfigIsNotSavedWithoutItsSectionsWhenTheSettingsRequestFails()
+    {
+        // A server that answers the level config and nothing else.
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        byte[] config = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "files", "api", "puzzlebox", "gameconfig_v2"));
+        HttpListener half = new HttpListener();
+        half.Prefixes.Add(url + "/");
+        half.Start();
+        half.BeginGetContext(Answer, null);
+        void Answer(IAsyncResult request)
+        {
+            HttpListenerContext context = half.EndGetContext(request);
+            half.BeginGetContext(Answer, null);
+            bool level = context.Request.Url.AbsolutePath == "/api/puzzlebox/gameconfig_v2";
+            context.Response.StatusCode = level ? 200 : 404;
+            context.Response.OutputStream.Write(level ? config : new byte[0]);
+            context.Response.Close();
+        }
+        string data = NewDataPath();
+
+        string home = GameFixture.RunPlayer(data, url, Start("show"));
+        half.Close();
+
+        Assert.Contains("UIRoot/HomeView/scroll/content/FLOW/contUnlock/cont/txtBadge text=\"0/4\"", home);
+        Assert.False(File.Exists(Path.Combine(data, "Data", "configversion.data")));
+    }
+
+    [Fact]
+    public void AnUpgradeFrom130MovesTheEnterLogOfSudokuToNumberlinkThatHadNone()
+    {
+        string data = NewDataPath();
+        GameFixture.RunPlayer(data, null, Start());
+        EditPrefs(data, prefs =>
+        {
+            prefs["VersionCode"] = "1.3.0";
+            prefs["GameEnterLevelData"] = "{\"SUDOKU\":[{\"sectionId\":1,\"levelCount\":3}]}";
+        });
+
+        GameFixture.RunPlayer(data, null, Start());
+
+        JObject log = JObject.Parse((string)JObject.Parse(File.ReadAllText(Path.Combine(data, "prefs.json")))["GameEnterLevelData"]);
+        Assert.Equal(3, (int?)log.SelectToken("NUMBERLINK[0].levelCount"));
+        Assert.Empty(log["SUDOKU"]);
+    }
+
+    [Fact]
     public void ADamagedSaveIsReportedWithTheDeviceAndVersion()
     {
         string data = NewDataPath();
