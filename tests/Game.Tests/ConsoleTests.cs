@@ -60,7 +60,7 @@ public class ConsoleTests
             Assert.Matches("^console: Error: .+\\|console: Error: .+$", Type("changeIntervalLevel", "changeIntervalLevel x"));
             Assert.Equal(interval, HPrefs.GetValue("KEY_SLOT_LEVEL_INTERVAL", 10));
             Assert.Equal("", Type("changeIntervalLevel 7", "addSlotCount", "addChallengeCount"));
-            Assert.Equal((7, 1), (HPrefs.GetValue<int>("KEY_SLOT_LEVEL_INTERVAL"), HPrefs.GetValue<int>("KEY_SLOT_COUNT")));
+            Assert.Equal((7, slots + 1), (HPrefs.GetValue<int>("KEY_SLOT_LEVEL_INTERVAL"), HPrefs.GetValue<int>("KEY_SLOT_COUNT")));
             Assert.Equal(entries + 1, HPrefs.GetValue<ChallengeLevelData>("KEY_CHALLENGE_LEVEL_DATA").countByToDay);
         }
         finally
