@@ -318,7 +318,6 @@ public class GarvanexTransformEffect : MonoBehaviour
         {
             nowIndex.Clear();
             nowIndex.Add(index);
-            m_mainLine[index].PlayEffect(this);
             int i = index + 1;
             for (; i < m_mainLine.Count; i++)
             {
@@ -348,6 +347,9 @@ public class GarvanexTransformEffect : MonoBehaviour
                 m_mainLine[index].nextEffectEvent.AddListener(AftorPlaying);
             }
             index = i;
+            // The leader starts last, once its listener is wired, so a zero-length leader that
+            // finishes inside PlayEffect still moves the chain on.
+            m_mainLine[nowIndex[0]].PlayEffect(this);
         }
     }
 
@@ -379,8 +381,8 @@ public class GarvanexTransformEffect : MonoBehaviour
             }
 
             // Moves index past the leader. WaitDeltaT uses index - 1 to reach the leader when it
-            // hooks up the next step.
-            index = i + 1;
+            // hooks up the next step. When the flagged run reaches the end, its last item leads.
+            index = Mathf.Min(i + 1, m_mainLine.Count);
 
             // A copy is passed, because WaitDeltaT reorders its list while nowIndex keeps the
             // group for StopAndToEnd.
@@ -397,13 +399,13 @@ public class GarvanexTransformEffect : MonoBehaviour
     {
         nowIndex.Sort((int a, int b) =>
         {
-            // Durations are estimated with this frame's deltaTime, so the offsets assume later
-            // frames run at the same rate.
-            if (m_mainLine[a].GetTime(Time.deltaTime) > m_mainLine[b].GetTime(Time.deltaTime))
+            // Durations are estimated with this frame's unscaled deltaTime, which stays above 0
+            // while time scale is 0, so the offsets assume later frames run at the same rate.
+            if (m_mainLine[a].GetTime(Time.unscaledDeltaTime) > m_mainLine[b].GetTime(Time.unscaledDeltaTime))
             {
                 return -1;
             }
-            else if (m_mainLine[a].GetTime(Time.deltaTime) < m_mainLine[b].GetTime(Time.deltaTime))
+            else if (m_mainLine[a].GetTime(Time.unscaledDeltaTime) < m_mainLine[b].GetTime(Time.unscaledDeltaTime))
             {
                 return 1;
             }
@@ -411,19 +413,8 @@ public class GarvanexTransformEffect : MonoBehaviour
             return 0;
         });
 
-        for (int i = 0; i < nowIndex.Count; i++)
-        {
-            m_mainLine[nowIndex[i]].PlayEffect(this, true);
-            if (i + 1 < nowIndex.Count)
-            {
-                // Waits the estimated duration of this effect minus that of the next one. GetTime
-                // returns -1 for an effect that would never finish, which changes this gap.
-                yield return new WaitForSeconds(m_mainLine[nowIndex[i]].GetTime(Time.deltaTime) - m_mainLine[nowIndex[i + 1]].GetTime(Time.deltaTime));
-            }
-        }
-
-        // The chain continues from the leader's finish event, which is the effect at index - 1,
-        // once every effect in the group has been started.
+        // The chain continues from the leader's finish event, which is the effect at index - 1.
+        // It is wired before any effect starts, so a zero-length leader still moves it on.
         m_mainLine[index - 1].nextEffectEvent.RemoveAllListeners();
         if (m_mainLine.Count > index)
         {
@@ -432,6 +423,17 @@ public class GarvanexTransformEffect : MonoBehaviour
         else
         {
             m_mainLine[index - 1].nextEffectEvent.AddListener(AftorPlaying);
+        }
+
+        for (int i = 0; i < nowIndex.Count; i++)
+        {
+            m_mainLine[nowIndex[i]].PlayEffect(this, true);
+            if (i + 1 < nowIndex.Count)
+            {
+                // Waits the estimated duration of this effect minus that of the next one. GetTime
+                // returns -1 for an effect that would never finish, which changes this gap.
+                yield return new WaitForSeconds(m_mainLine[nowIndex[i]].GetTime(Time.unscaledDeltaTime) - m_mainLine[nowIndex[i + 1]].GetTime(Time.unscaledDeltaTime));
+            }
         }
     }
 
@@ -657,26 +659,26 @@ public class GarvanexTransformEffect : MonoBehaviour
                     }
                     for (int i = 0; i < argCount; i++)
                     {
-                        // Only types whose direct base class is UnityEngine.Object take the object
-                        // slot. Types further down the hierarchy fall through to the later checks.
-                        if (types[i].BaseType == typeof(UnityEngine.Object))
+                        // Every type derived from UnityEngine.Object, such as Transform, Sprite or a
+                        // MonoBehaviour subclass, takes the object slot.
+                        if (typeof(UnityEngine.Object).IsAssignableFrom(types[i]))
                         {
                             localArgs[i] = objPars[i];
 
                         }
                         else if (types[i].IsEnum)
                         {
-                            // Enum arguments are passed as the stored long value.
-                            localArgs[i] = intPars[i];
+                            // Enum arguments are passed as the stored long value, as the enum.
+                            localArgs[i] = Enum.ToObject(types[i], intPars[i]);
                         }
                         else if (types[i] == typeof(int) || types[i] == typeof(long))
                         {
-                            localArgs[i] = intPars[i];
+                            localArgs[i] = Convert.ChangeType(intPars[i], types[i]);
                         }
                         else if (types[i] == typeof(double) || types[i] == typeof(float))
                         {
-                            // Float parameters also receive the stored double.
-                            localArgs[i] = doublePars[i];
+                            // Float parameters also receive the stored double, converted to float.
+                            localArgs[i] = Convert.ChangeType(doublePars[i], types[i]);
 
                         }
                         else if (types[i] == typeof(string))
@@ -868,8 +870,7 @@ public class GarvanexTransformEffect : MonoBehaviour
                 }
 
                 r += deltaTime;
-                // The speed curve is sampled here even when isUseSpeed is off.
-                if (m_SpeedAnimCurve.Evaluate(GetPro(localDur, m_Time)) == 0)
+                if (isUseSpeed && m_SpeedAnimCurve.Evaluate(GetPro(localDur, m_Time)) == 0)
                 {
                     return -1;
                 }
@@ -1204,14 +1205,14 @@ public class GarvanexTransformEffect : MonoBehaviour
         }
 
         /// <summary>
-        /// For curve modes this evaluates EndVec + curve(1) * (StartVec - EndVec). With a curve
-        /// ending at 1 that is StartVec. For example, StartVec 0 and EndVec 10 give 0.
+        /// For curve modes this evaluates StartVec + curve(1) * (EndVec - StartVec). With a curve
+        /// ending at 1 that is EndVec. For example, StartVec 0 and EndVec 10 give 10.
         /// </summary>
         public override void ToEnd()
         {
             if (animCuveType == AnimCuveType.BezierCurve)
             {
-                m_effectObj.localPosition = bezierSpline.GetPoint(1);
+                m_effectObj.position = bezierSpline.GetPoint(1);
                 return;
             }
             else if (animCuveType == AnimCuveType.BezierHasRotateCurve)
@@ -1223,14 +1224,14 @@ public class GarvanexTransformEffect : MonoBehaviour
             Vector3 lookAtVec = Vector3.zero;
             if (vecType == VecType.Vec)
             {
-                lookAtVec = StartVec - EndVec;
+                lookAtVec = EndVec - StartVec;
             }
             else if (vecType == VecType.Tran)
             {
-                lookAtVec = ins_StartTran.position - ins_EndTran.position;
+                lookAtVec = ins_EndTran.position - ins_StartTran.position;
             }
 
-            m_effectObj.localPosition = CalculationVector(EndVec, lookAtVec, 1, m_effectObj.localPosition);
+            m_effectObj.localPosition = CalculationVector(StartVec, lookAtVec, 1, m_effectObj.localPosition);
 
         }
 
@@ -1387,14 +1388,14 @@ public class GarvanexTransformEffect : MonoBehaviour
             Vector3 lookAtVec = Vector3.zero;
             if (vecType == VecType.Vec)
             {
-                lookAtVec = StartVec - EndVec;
+                lookAtVec = EndVec - StartVec;
             }
             else if (vecType == VecType.Tran)
             {
-                lookAtVec = ins_StartTran.localEulerAngles - ins_EndTran.localEulerAngles;
+                lookAtVec = ins_EndTran.localEulerAngles - ins_StartTran.localEulerAngles;
             }
 
-            m_effectObj.localEulerAngles = CalculationVector(EndVec, lookAtVec, 1, m_effectObj.localEulerAngles);
+            m_effectObj.localEulerAngles = CalculationVector(StartVec, lookAtVec, 1, m_effectObj.localEulerAngles);
 
         }
 
@@ -1496,14 +1497,14 @@ public class GarvanexTransformEffect : MonoBehaviour
             Vector3 lookAtVec = Vector3.zero;
             if (vecType == VecType.Vec)
             {
-                lookAtVec = StartVec - EndVec;
+                lookAtVec = EndVec - StartVec;
             }
             else if (vecType == VecType.Tran)
             {
-                lookAtVec = ins_StartTran.localScale - ins_EndTran.localScale;
+                lookAtVec = ins_EndTran.localScale - ins_StartTran.localScale;
             }
 
-            m_effectObj.localScale = CalculationVector(EndVec, lookAtVec, 1, m_effectObj.localScale);
+            m_effectObj.localScale = CalculationVector(StartVec, lookAtVec, 1, m_effectObj.localScale);
 
         }
 
@@ -1687,8 +1688,8 @@ public class GarvanexTransformEffect : MonoBehaviour
 
         }
         /// <summary>
-        /// Sets the target colour to EndColor + curve(1) * (StartColor - EndColor), which is
-        /// StartColor when the curves end at 1.
+        /// Sets the target colour to StartColor + curve(1) * (EndColor - StartColor), which is
+        /// EndColor when the curves end at 1.
         /// </summary>
         public override void ToEnd()
         {
@@ -1698,9 +1699,9 @@ public class GarvanexTransformEffect : MonoBehaviour
 
             Color now = GetNowColor();
 
-            lookAtVec = StartColor - EndColor;
+            lookAtVec = EndColor - StartColor;
 
-            targetColor = CalculationVector(EndColor, lookAtVec, 1);
+            targetColor = CalculationVector(StartColor, lookAtVec, 1);
 
             switch (m_effectObjType)
             {
