@@ -1376,7 +1376,12 @@ public class GarvanexTransformEffect : MonoBehaviour
 
             CallStartEvent();
 
-            if (animCuveType != AnimCuveType.AnimCurve && animCuveType != AnimCuveType.SyncAnimCurve) return;
+            // The Bezier curve modes do not rotate, so the effect ends at once.
+            if (animCuveType != AnimCuveType.AnimCurve && animCuveType != AnimCuveType.SyncAnimCurve)
+            {
+                CallEndEvent();
+                return;
+            }
             content.StartCoroutine(PlayRotationEffect());
 
         }
@@ -1412,21 +1417,21 @@ public class GarvanexTransformEffect : MonoBehaviour
                 else
                 {
                     Vector3 lookAtVec = Vector3.zero;
-                    // Taking the remainder of each axis difference by 360 drops whole turns. C# %
-                    // keeps the sign, so 370 gives 10 and -370 gives -10.
+                    // DeltaAngle takes each axis the shortest way, within -180 to 180, so 370 gives
+                    // 10, -370 gives -10 and 10 to 350 gives -20.
                     if (optimalRotation)
                     {
                         if (vecType == VecType.Vec)
                         {
-                            lookAtVec.x = (EndVec.x - StartVec.x) % 360;
-                            lookAtVec.y = (EndVec.y - StartVec.y) % 360;
-                            lookAtVec.z = (EndVec.z - StartVec.z) % 360;
+                            lookAtVec.x = Mathf.DeltaAngle(StartVec.x, EndVec.x);
+                            lookAtVec.y = Mathf.DeltaAngle(StartVec.y, EndVec.y);
+                            lookAtVec.z = Mathf.DeltaAngle(StartVec.z, EndVec.z);
                         }
                         else if (vecType == VecType.Tran)
                         {
-                            lookAtVec.x = (ins_EndTran.localEulerAngles.x - ins_StartTran.localEulerAngles.x) % 360;
-                            lookAtVec.y = (ins_EndTran.localEulerAngles.y - ins_StartTran.localEulerAngles.y) % 360;
-                            lookAtVec.z = (ins_EndTran.localEulerAngles.z - ins_StartTran.localEulerAngles.z) % 360;
+                            lookAtVec.x = Mathf.DeltaAngle(ins_StartTran.localEulerAngles.x, ins_EndTran.localEulerAngles.x);
+                            lookAtVec.y = Mathf.DeltaAngle(ins_StartTran.localEulerAngles.y, ins_EndTran.localEulerAngles.y);
+                            lookAtVec.z = Mathf.DeltaAngle(ins_StartTran.localEulerAngles.z, ins_EndTran.localEulerAngles.z);
                         }
                     }
                     else
@@ -1481,9 +1486,13 @@ public class GarvanexTransformEffect : MonoBehaviour
                 m_effectObj = content.EffectObj;
             }
 
-            // For the Bezier curve modes the effect returns before its start events. It then never
-            // fires nextEffectEvent, so the sequence does not continue past it.
-            if (animCuveType != AnimCuveType.AnimCurve && animCuveType != AnimCuveType.SyncAnimCurve) return;
+            // The Bezier curve modes do not scale, so the effect ends at once, before its start
+            // events, and the sequence continues past it.
+            if (animCuveType != AnimCuveType.AnimCurve && animCuveType != AnimCuveType.SyncAnimCurve)
+            {
+                CallEndEvent();
+                return;
+            }
             m_effectObj.gameObject.SetActive(true);
 
             CallStartEvent();
@@ -1682,6 +1691,10 @@ public class GarvanexTransformEffect : MonoBehaviour
                 case AnimCuveType.AnimCurve:
                 case AnimCuveType.SyncAnimCurve:
                     content.StartCoroutine(PlayColorEffect());
+                    break;
+                default:
+                    // The Bezier curve modes do not colour, so the effect ends at once.
+                    CallEndEvent();
                     break;
             }
 
