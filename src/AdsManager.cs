@@ -217,7 +217,7 @@ public class AdsManager : MonoBehaviour
         }
     }
 
-    void onDestory()
+    void OnDestroy()
     {
         CloseInterface<MopubController>();
         offerWall.OnRequestOfferWalled -= offerWall_OnRequestOfferWalled;
@@ -331,7 +331,7 @@ public class AdsManager : MonoBehaviour
             return;
         }
         // Nothing is requested while an ad is already cached, so repeated calls are cheap.
-        if (isInterstitialReady())
+        if (isInterstitialReady(index))
         {
             return;
         }
@@ -358,7 +358,7 @@ public class AdsManager : MonoBehaviour
     /// </summary>
     public void loadRewardVideo(int index = 0)
     {
-        if (isRewardVideoReady())
+        if (isRewardVideoReady(index))
         {
             return;
         }

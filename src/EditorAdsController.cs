@@ -234,8 +234,9 @@ public class EditorAdsController : MonoBehaviour, IAdsInterstitialHandle, IAdsRe
         {
             return false;
         }
-        // The countdown is started on every show and is stopped only by the close button. Showing
-        // again before closing runs two countdowns against the same slider.
+        // The countdown is started on every show and is stopped by the close button. Showing again
+        // before closing replaces the running countdown, so the reward is reported once.
+        StopAllCoroutines();
         StartCoroutine(CountDown(20));
         m_rewardVideo.SetActive(true);
 

@@ -67,6 +67,7 @@ public class LevelSettleMentForChallengeView : Pelvavik.AnimateView
     [SerializeField]
     private GameObject glodSecondPoint;
     private bool goNext = false;
+    private Coroutine checkVideoReadyCoroutine;
 
     private void SetButtonAddActive(bool active)
     {
@@ -311,13 +312,16 @@ public class LevelSettleMentForChallengeView : Pelvavik.AnimateView
             return;
         }
         goNext = true;
-        // A zero-length timer runs the pop and next-level load on a later tick, after showAdDelay
-        // has been called.
+        // A zero-length timer runs the pop and next-level load on a later tick, after the click-path
+        // interstitial has been scheduled.
         Timer.Register(0f, () =>
         {
             this.DelayNext();
         }, null, false, false, null);
-        this.showAdDelay();
+        if (this.showAdAfterClick)
+        {
+            this.Invoke("showInterAd", LevelSettleMentForChallengeView.AD_DELAY_DEFAULT);
+        }
     }
 
     private void DelayNext()
@@ -407,7 +411,7 @@ public class LevelSettleMentForChallengeView : Pelvavik.AnimateView
         }
         countDownForClickVideo.Stop();
         Pelvavik.Singleton<Pelvavik.ContextManager>.Instance.Push(new VideoLoadingContext(OnVideoLoadingClosed));
-        this.StartCoroutine(checkVideoReady());
+        checkVideoReadyCoroutine = this.StartCoroutine(checkVideoReady());
     }
 
     private IEnumerator checkVideoReady()
@@ -442,9 +446,9 @@ public class LevelSettleMentForChallengeView : Pelvavik.AnimateView
 
     private void OnVideoLoadingClosed()
     {
-        // Stops by name, but checkVideoReady was started from an IEnumerator, so this call may not
-        // end it.
-        this.StopCoroutine("checkVideoReady");
+        // Stops the poll started in OnBtnWatchVideoClicked, so it neither shows the video nor
+        // restarts the countdown later.
+        this.StopCoroutine(checkVideoReadyCoroutine);
         countDownForClickVideo.StartDown(new TimeSpan(0, 0, 6), Finish);
     }
     

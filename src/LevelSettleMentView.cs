@@ -103,6 +103,8 @@ public class LevelSettleMentView : Pelvavik.AnimateView
 
 	private bool goNext = false;
 
+	private Coroutine checkVideoReadyCoroutine;
+
 	void SetButtonAddActive(bool active)
 	{
 		buttonAdd.SetActive(active);
@@ -665,7 +667,7 @@ public class LevelSettleMentView : Pelvavik.AnimateView
 				return;
 			}
 			Pelvavik.Singleton<Pelvavik.ContextManager>.Instance.Push(new VideoLoadingContext(OnVideoLoadingClosed));
-			StartCoroutine(checkVideoReady());
+			checkVideoReadyCoroutine = StartCoroutine(checkVideoReady());
 		}
 	}
 
@@ -694,9 +696,9 @@ public class LevelSettleMentView : Pelvavik.AnimateView
 	}
 
 	private void OnVideoLoadingClosed() {
-		// StopCoroutine with a name only stops coroutines started by name; this one was started
-		// from an IEnumerator.
-		StopCoroutine("checkVideoReady");
+		// Stops the poll started in OnBtnWatchVideoClicked, so it neither pops views nor shows the
+		// video after the player has gone on.
+		StopCoroutine(checkVideoReadyCoroutine);
 		goToNext();
 	}
 

@@ -497,6 +497,7 @@ public class PELVAVIKAdsController : MonoBehaviour, IAdsInterstitialHandle, IAds
         }
 
         if (initSuccessed) {
+            videoTime = Time.realtimeSinceStartup;
             Load(ADS_Type.RewardVideo);
         } else {
             rewardVideoTimer = Timer.Register(5, () => {
@@ -646,8 +647,9 @@ public class PELVAVIKAdsController : MonoBehaviour, IAdsInterstitialHandle, IAds
             return;
         }
 
-        // Clearing the flag lets the next ShowBanner load and show again; index is not used.
+        // Clearing the flags lets the next ShowBanner load and show again; index is not used.
         bannerLoadSuccessed = false;
+        bannerShowing = false;
 
         if (!isUseNativeBanner) {
             Destroy(ADS_Type.Banner);
@@ -661,7 +663,7 @@ public class PELVAVIKAdsController : MonoBehaviour, IAdsInterstitialHandle, IAds
         }
     }
 
-    public void OnDestory() {
+    public void OnDestroy() {
         if (_ajc == null) {
             return;
         }
@@ -688,8 +690,7 @@ public class PELVAVIKAdsController : MonoBehaviour, IAdsInterstitialHandle, IAds
             return;
         }
 
-        // videoTime is never set by LoadRewardedVideo, so this duration is measured from startup,
-        // not from the request.
+        // videoTime is set when LoadRewardedVideo sends the request, so this is the load duration.
         float loadTime = Time.realtimeSinceStartup - videoTime;
         videoTime = 0;
 
@@ -850,7 +851,7 @@ public class PELVAVIKAdsController : MonoBehaviour, IAdsInterstitialHandle, IAds
 
     bool IAdsBannerHandle.IsBannerShowing()
     {
-        return IsBannerLoadSuccessed();
+        return bannerShowing;
     }
 
     void IAdsInterstitialHandle.LoadInterstitial()
@@ -891,7 +892,7 @@ public class PELVAVIKAdsController : MonoBehaviour, IAdsInterstitialHandle, IAds
 
     void IAdsBannerHandle.DestoryBanner()
     {
-        Destroy(ADS_Type.Banner);
+        RemoveBanner(0);
     }
 
     void IAdsBannerHandle.HideBanner()

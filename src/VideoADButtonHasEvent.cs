@@ -188,7 +188,10 @@ public class VideoADButtonHasEvent : MonoBehaviour
 	
 	void OnRewardVideoComplete(string from)
 	{
-		shouldAddCoinByAD = true;
+		if( string.Equals(from, videoFrom.ToString()) )
+		{
+			shouldAddCoinByAD = true;
+		}
 	}
 	
 	/// <summary>
@@ -201,7 +204,7 @@ public class VideoADButtonHasEvent : MonoBehaviour
 		{
 			if( useTodayCount )
 			{
-				GameData.DecreaseVideoADCount();
+				SetVideoCount(GameData.DecreaseVideoADCount());
 			}
 
 			if (OnVideoEnded != null) {

@@ -218,6 +218,18 @@ public class AdsTests
     }
 
     [Fact]
+    public void ASkippedVideoSpendsOneOfTodaysAndTheButtonShowsWhatIsLeft()
+    {
+        const string button = ResultsTests.R + "buttons/videoCoinBtn";
+        ResultsTests.Play(game, GameType.UNROLLBALL, 1, 0);
+
+        string shown = game.Run("complete", "wait 2", "tap " + button, "wait 5", "tap " + VideoClose, "wait 1", "show");
+
+        Assert.Contains(button + "/count/txtCount text=\"4\"", shown);
+        Home();
+    }
+
+    [Fact]
     public void SplashShowsTheLauncherAdThenLoadsHome()
     {
         string shown = GameFixture.RunPlayer(game.DataPath + "-splash", null, "wait 1", "show", "tap " + AdClose, "wait 10", "show");

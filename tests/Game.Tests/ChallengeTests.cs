@@ -95,4 +95,54 @@ public class ChallengeTests
         Assert.Equal(0, data.countByToDay);
         Assert.True(PelvavikSceneManager.IsHome());
     }
+
+    [Fact]
+    public void NextShowsTheInterstitialWhenTheViewWaitsForTheClick()
+    {
+        adSettings ads = MonoSingleton<ServerConfig>.Instance.ServerData.adsettings;
+        float probability = ads.insertDelayProbability;
+        GameLevelData saved = GameData.Instance.mGameLevelData;
+        ads.insertDelayProbability = 0;
+        GameData.Instance.mGameLevelData = new GameLevelData();
+        GameData.Instance.mGameLevelData.SetLevelCompleted(GameType.FLOW, 1, 2);
+        try
+        {
+            Start(0);
+            game.Run("complete", "wait 91");
+            int shows = AdsManager.Instance.InterstitialShowCount;
+            game.Run("tap " + C + "nextBtn", "wait 1");
+            Assert.Equal(shows + 1, AdsManager.Instance.InterstitialShowCount);
+            Assert.NotNull(Commands.Find("InterstitialDisplay(Clone)"));
+            game.Run("tap InterstitialDisplay(Clone)/InterstitialDisplay/bg/Close");
+        }
+        finally
+        {
+            ads.insertDelayProbability = probability;
+            GameData.Instance.mGameLevelData = saved;
+            game.GoHome();
+        }
+    }
+
+    [Fact]
+    public void ClosingTheVideoLoadingEndsItsWait()
+    {
+        Start(3);
+        UnityEngine.Object.Destroy(UnityEngine.EngineHost.Roots().Find(r => r.name == "VideoDisplay(Clone)"));
+        System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:9");
+        try
+        {
+            game.Run("wait 30", "tap " + C + "ContinuePanel/btnVideo", "tap UIRoot/VideoLoadingView/btnClose");
+            AdsManager.Instance.loadRewardVideo();
+            string shown = game.Run("wait 2", "show");
+
+            Assert.DoesNotContain("VideoDisplay", shown);
+            Assert.Contains(C + "ContinuePanel/btnVideo/countDown text=\"04\"", shown);
+        }
+        finally
+        {
+            System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+            game.Run(Commands.Find(ResultsTests.CloseVideo.Substring(4)) != null ? ResultsTests.CloseVideo : "");
+            game.GoHome();
+        }
+    }
 }

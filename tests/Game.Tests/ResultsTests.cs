@@ -186,4 +186,20 @@ public class ResultsTests
         Assert.Contains("UIRoot/GameView/top/txtLevel text=\"Novice - 2\"", game.Run("show"));
         game.GoHome();
     }
+
+    [Fact]
+    public void AVideoWatchedOnOneButtonRewardsNoSkippedVideoOnAnother()
+    {
+        Play(game, GameType.UNROLLBALL, 1, 0);
+        HPrefs.SetValue("KEY_SLOT_LEVEL_INTERVAL", 1);
+        HPrefs.SetValue("KEY_SLOT_CUMULATIVE_LEVEL_COUNT", 1);
+        HPrefs.SetValue("KEY_SLOT_T_OR_BOX_F", true);
+
+        game.Run("complete", "wait 2", "tap " + R + "buttons/videoCoinBtn", "wait 21", CloseVideo, "wait 0.1",
+            "tap " + R + "contSlot/btnSlot", CloseVideo, "wait 0.1");
+
+        Assert.False(Singleton<ContextManager>.Instance.PeekOrNull() is SlotContext);
+        Assert.Equal(130, GameData.GetPlayerData().Coin);
+        game.GoHome();
+    }
 }
