@@ -141,7 +141,7 @@ public class GameView : AnimateView
     /// <summary>
     /// Refreshes the label at once, then ticks every second while the half-price window is open.
     /// The single timer is reused: created once, resumed if paused, and paused when the window is
-    /// over.
+    /// over or the view exits.
     /// </summary>
     private void InitHalfOffCountDown()
     {
@@ -206,6 +206,7 @@ public class GameView : AnimateView
     public override void OnExit(BaseContext context)
     {
         ResetButtonsEvent();
+        if (halfOffTimer != null) halfOffTimer.Pause();
         base.OnExit(context);
 
         Singleton<HUIEventManager>.Instance.RemoveUIEventListener(enUIEventID.UI_Game_Completed, OnGameCompleted);

@@ -71,7 +71,7 @@ public class GoldInfoUI : MonoBehaviour
     {
         float reachAnimTime = 0.1f;
         int loop = (int)(animTime / reachAnimTime);
-        if (animTime % reachAnimTime > 0)
+        if (animTime > loop * reachAnimTime)
         {
             loop += 1;
         }

@@ -24,8 +24,9 @@ public class HUDFPS : MonoBehaviour
     /// </summary>
     void Update()
     {
+        // A paused game (timeScale 0) has a deltaTime of zero: such a frame is not counted.
+        if (Time.deltaTime <= 0) return;
         timeleft -= Time.deltaTime;
-        // A deltaTime of zero gives infinity here.
         accum += Time.timeScale / Time.deltaTime;
         ++frames;
 

@@ -64,6 +64,7 @@ public class HintAnimController : MonoBehaviour
     {
         if (gameObject.activeInHierarchy)
         {
+            if (coroutine != null) StopCoroutine(coroutine);
             coroutine = StartCoroutine(HintAnimCoroutine(MonoSingleton<ServerConfig>.GetInstance().ServerData.global.hintGuideTime));
         }
     }
@@ -102,7 +103,7 @@ public class HintAnimController : MonoBehaviour
         if (hintShakeAnimCount >= 2)
         {
             StopHintAnim();
-            StartCoroutine(HintAnimCoroutine(8));
+            coroutine = StartCoroutine(HintAnimCoroutine(8));
         }
         else
         {

@@ -181,6 +181,8 @@ public partial class HomeView : AnimateView
         playerInfoUI.PlayExit();
         ClearCaches();
         UnInitEvent();
+        if (timerReward != null) timerReward.Cancel();
+        timerReward = null;
         SetActive(false);
     }
 
@@ -559,7 +561,7 @@ public partial class HomeView : AnimateView
 
     /// <summary>
     /// Shows the gift button only while the slot has a count. The one-second repeating timer is
-    /// registered once and kept even after the panel hides.
+    /// registered once per entry (OnExit cancels it) and kept even after the panel hides.
     /// </summary>
     private void initTimeRewardButton()
     {
@@ -571,7 +573,7 @@ public partial class HomeView : AnimateView
             {
                 timerReward = Timer.Register(1.0f, () =>
                 {
-                    shakeAnim();
+                    timerRewardCall();
                 }, null, true, true);
             }
         }
@@ -879,7 +881,7 @@ public partial class HomeView : AnimateView
         }
 
         var mCurItem = LocalGlobalSetting.UIGameInfo.TryGet(gameType);
-        Color? bgColor = mCurItem.BgColor;
+        Color? bgColor = mCurItem?.BgColor;
         backGroud.color = bgColor.HasValue ? bgColor.Value : UIColorDefine.Color1; // 颜色配置表定义的颜色大部分无法实现
         imgItemIcon.SetGray(!isUnLocked && !isTempUnlocked);
 
@@ -901,7 +903,7 @@ public partial class HomeView : AnimateView
             skeletonGraphic.freeze = false;
             skeletonGraphic.material = ChallengeBackGround.material;
             skeletonGraphic.Initialize(false);
-            skeletonGraphic.AnimationState.SetAnimation(0, animationName, true);
+            if (skeletonDataAsset != null) skeletonGraphic.AnimationState.SetAnimation(0, animationName, true);
         }
 
         StatuImage imgLock = transItem.Find("contUnlock/contLock/imgLock").GetComponent<StatuImage>();
@@ -1009,17 +1011,19 @@ public partial class HomeView : AnimateView
     }
 
     /// <summary>
-    /// Scrolls to the game's position in gameInfos order. The last game gives 0 (bottom), and index
+    /// Scrolls to the game's row, laid out in config order. The last row gives 0 (bottom), and index
     /// 2 of 5 gives 0.6. Then it opens the unlock screen if the game is locked, otherwise the
     /// new-game screen.
     /// </summary>
     public void LocalteTheUnlockGameType(GameType gameType)
     {
         ResponseGameInfo item = gameInfos.Find(s => s.EGameType == gameType);
-        int index = gameInfos.FindIndex(s => s.EGameType == gameType);
+        GlobalGameConfig globalConfig = GameLauncherConfigCtl.Instance.gameLauncherConfig.globalGameConfig;
+        int index = 0;
+        while (index < globalConfig.Count && globalConfig[index].gameType != gameType) index++;
         LevelManager.gameType = gameType;
         LevelManager.gameName = item.Name;
-        float v = ((index + 1) == gameInfos.Count) ? 0 : 1.0f - ((float)index / (float)gameInfos.Count);
+        float v = ((index + 1) == globalConfig.Count) ? 0 : 1.0f - ((float)index / (float)globalConfig.Count);
         scrollRect.verticalNormalizedPosition = v;
         if (!GameData.Instance.mGameUnlockData.IsUnlock(item.GameType))
         {

@@ -122,6 +122,7 @@ public class SlotView : AnimateView
         AdsManager.Instance.onRewardVideoComplete -= OnVideoCompleted;
         AdsManager.Instance.onRewardVideoClose -= OnVideoCloseed;
         Reset();
+        if (newFeatureSequence != null) newFeatureSequence.Kill();
         base.OnExit(context);
     }
 

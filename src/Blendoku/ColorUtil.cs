@@ -82,7 +82,7 @@ namespace Blendoku
         {
             // An integer step keeps the value on the 1/255 grid, so ColorToHex rounds it back
             // exactly.
-            int rn = UnityEngine.Random.Range(0,255);
+            int rn = UnityEngine.Random.Range(0,256);
             return rn / 255f;
         }
     }

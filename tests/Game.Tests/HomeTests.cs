@@ -399,4 +399,33 @@ public class HomeTests : IDisposable
             finally { languages.LanguageType = old; }
         });
     }
+
+    [Fact]
+    public void TheGiftButtonCountsDownToTheTimedRewardWhileHomeIsOn()
+    {
+        const string Gift = "UIRoot/HomeView/top/btnTimeReward/txtTimeObject/txtTimeReward";
+        DateTime last = GameData.LastGotReward;
+        int count = HPrefs.GetValue<int>(HPrefs.KEY_SLOT_COUNT);
+        HPrefs.SetValue(HPrefs.KEY_SLOT_COUNT, 1);
+        GameData.LastGotReward = DateTime.Now;
+        try
+        {
+            game.GoHome();
+            Assert.Contains(Gift + " text=\"00:29:5", game.Run("wait 2", "show"));
+
+            // Left for a level, Home's countdown stands; back on Home, the due reward hides it.
+            UnityEngine.UI.Text countdown = Commands.Find(Gift).GetComponent<UnityEngine.UI.Text>();
+            DialogTests.PlayLevel(game);
+            GameData.LastGotReward = DateTime.Now.AddHours(-1);
+            game.Run("wait 2");
+            Assert.StartsWith("00:29:5", countdown.text);
+            game.GoHome();
+            Assert.DoesNotContain(Gift, game.Run("wait 2", "show"));
+        }
+        finally
+        {
+            GameData.LastGotReward = last;
+            HPrefs.SetValue(HPrefs.KEY_SLOT_COUNT, count);
+        }
+    }
 }

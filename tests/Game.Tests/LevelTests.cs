@@ -6,6 +6,7 @@ using System.Text.RegularExpressions;
 using Pelvavik;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -107,6 +108,22 @@ public class LevelTests
             GameData.AddHalfOverTime((back - GameData.GetHalfOffOverTime()).TotalSeconds);
         }
         Assert.Equal(GameData.IsInHalfOffTime(), game.Run("wait 2", "show").Contains("halfTip"));
+    }
+
+    [Fact]
+    public void LeavingALevelStopsItsHalfPriceCountdown()
+    {
+        DateTime original = GameData.GetHalfOffOverTime();
+        GameData.AddHalfOverTime(3600);
+        Play(GameType.FLOW, 2);
+        Text countdown = Commands.Find(Hud + "buttons/btnHint/halfTip/txtHalfCountDown").GetComponent<Text>();
+        string shown = countdown.text;
+
+        game.GoHome();
+        GameData.Instance.mHalfOffOverTime = DateTime.Now.AddSeconds(-1);
+        game.Run("wait 2");
+        GameData.Instance.mHalfOffOverTime = original;
+        Assert.Equal(shown, countdown.text);
     }
 
     [Fact]
