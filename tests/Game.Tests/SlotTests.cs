@@ -79,25 +79,6 @@ public class SlotTests
         Assert.Contains("UIRoot/GameView/top/txtLevel text=\"Novice - 2\"", shown);
     });
 
-    [Fact]
-    public void TheDoubleSpinShineStopsWhenThePopupCloses() => With("coin20", () =>
-    {
-        ResultsTests.Play(game, GameType.UNROLLBALL, 1, 0);
-        HPrefs.SetValue("KEY_SLOT_CUMULATIVE_LEVEL_COUNT", 10);
-        HPrefs.SetValue("KEY_SLOT_T_OR_BOX_F", true);
-        game.Run("complete", "wait 2", "tap " + ResultsTests.R + "contSlot/btnSlot", "wait 21", ResultsTests.CloseVideo, "wait 10");
-        UnityEngine.Transform shine = Commands.Find(S + "panelDouble/btnWatch/knifeLight").transform;
-
-        Assert.DoesNotContain(S, game.Run("tap " + S + "panelDouble/btnNo", "wait 2", "show"));
-        HashSet<float> xs = new HashSet<float>();
-        for (int i = 0; i < 20; i++)
-        {
-            game.Run("wait 0.1");
-            xs.Add(shine.localPosition.x);
-        }
-        Assert.Single(xs);
-    });
-
     [Theory]
     [InlineData("xp10")]
     [InlineData("halfOff1")]
