@@ -31,7 +31,7 @@ public class GameProgressInfo : MonoBehaviour
 		int sectionCount = Pelvavik.GameConfig.GetSections(gameType).Count;
 		List<int> honorLevels = GetAllCompletedSectionIndexs(gameType);
 
-		this.gameIcon.sprite = this.GetSprite(LocalGlobalSetting.UIGameInfo.TryGet(gameType).IcoName);
+		this.gameIcon.sprite = this.GetSprite(LocalGlobalSetting.UIGameInfo.TryGet(gameType)?.IcoName);
 		this.gameTitle.text = Pelvavik.GameConfig.GetLocalDisplayName(this.gameType);
 		this.sectionDes.text = honorLevels.Count + " / " + sectionCount;
 		int allCompletedLevelsCount = GameData.GetAllCompletedLevelsCount(gameType);
