@@ -18,16 +18,16 @@ namespace Blendoku
 		public static Level ParseData(string data)
 		{
 			Level level = new Level();
-			string[] juds = data.Split(new char[] { ',' });
-			level.index = int.Parse(juds[0]);
-			level.x = int.Parse(juds[1]);
-			level.y = int.Parse(juds[2]);
-			level.cloneIndex = int.Parse(juds[3]);
+			string[] fields = data.Split(new char[] { ',' });
+			level.index = int.Parse(fields[0]);
+			level.x = int.Parse(fields[1]);
+			level.y = int.Parse(fields[2]);
+			level.cloneIndex = int.Parse(fields[3]);
 			// The color must not contain ',', ';' or '|', or the text will not split back the same
 			// way.
-			level.color = juds[4];
+			level.color = fields[4];
 			// Only exactly "1" means shown. Any other value reads as false.
-			if (juds[5] == "1")
+			if (fields[5] == "1")
 			{
 				level.defaultShow = true;
 			}

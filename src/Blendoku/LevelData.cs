@@ -45,10 +45,10 @@ namespace Blendoku
 			// Format is "type|itemSize|cell;cell;...", e.g. "0|5|0,1,2,-1,FF0000,1". Fewer than
 			// three '|' fields throw. An empty third field still parses one cell, which throws.
 			LevelData lData = new LevelData();
-			string[] juds = data.Split(new char[] { '|' });
-			lData.gameType = int.Parse(juds[0]);
-			lData.itemSize = int.Parse(juds[1]);
-			string[] levels = juds[2].Split(new char[] { ';' });
+			string[] fields = data.Split(new char[] { '|' });
+			lData.gameType = int.Parse(fields[0]);
+			lData.itemSize = int.Parse(fields[1]);
+			string[] levels = fields[2].Split(new char[] { ';' });
 			foreach (string lstr in levels)
 			{
 				lData.levelList.Add(Level.ParseData(lstr));
@@ -63,10 +63,10 @@ namespace Blendoku
 			lstr = levelData.gameType + "|";
 			lstr = lstr + levelData.itemSize + "|";
 			// ';' goes only between cells. An empty list gives "type|size|".
-			for (int ij = 0; ij < levelData.levelList.Count; ++ij)
+			for (int i = 0; i < levelData.levelList.Count; ++i)
 			{
-				Level l = levelData.levelList[ij];
-				if (ij != 0)
+				Level l = levelData.levelList[i];
+				if (i != 0)
 				{
 					lstr += ";";
 				}
