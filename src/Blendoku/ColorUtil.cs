@@ -15,8 +15,7 @@ namespace Blendoku
             int r = Mathf.RoundToInt(color.r * 255);
             int g = Mathf.RoundToInt(color.g * 255);
             int b = Mathf.RoundToInt(color.b * 255);
-            string hex = String.Format("{0:X2}{1:X2}{2:X2}", r, g, b);
-            return hex;
+            return String.Format("{0:X2}{1:X2}{2:X2}", r, g, b);
         }
 
 
