@@ -86,32 +86,32 @@ public class ChallengeController : MonoSingleton<ChallengeController>
     }
 
     /// <summary>
-    /// Appends v entries: the whole selection for each full round of five, then v modulo five
-    /// distinct random picks.
+    /// Appends total entries: the whole selection for each full round of five, then total modulo
+    /// five distinct random picks.
     /// </summary>
-    private void RandomGameType(List<GameType> selectType, int v)
+    private void RandomGameType(List<GameType> selectType, int total)
     {
         List<GameType> list = new List<GameType>(selectType);
-        if(v < SelectTypeCount)
+        if(total < SelectTypeCount)
         {
             // The count modulo five is the fill of the current round. Example: total 8 recurses
             // with 5 already added and stops when the count reaches 8, since 8 % 5 is 3.
-            while(challengeData.gameTypes.Count % SelectTypeCount < v)
+            while(challengeData.gameTypes.Count % SelectTypeCount < total)
             {
                 int index = UnityEngine.Random.Range(0, list.Count);
                 challengeData.gameTypes.Add(list[index]);
                 list.RemoveAt(index);
             }
         }
-        else if(v == SelectTypeCount)
+        else if(total == SelectTypeCount)
         {
             challengeData.gameTypes.AddRange(list);
         }
         else
         {
             challengeData.gameTypes.AddRange(list);
-            v -= SelectTypeCount;
-            RandomGameType(selectType, v);
+            total -= SelectTypeCount;
+            RandomGameType(selectType, total);
         }
     }
 
