@@ -441,12 +441,12 @@ public class GameView : AnimateView
         {
             Timer.Register(0.4f, () =>
             {
-                var tempContext = Singleton<ContextManager>.Instance.PeekOrNull();
+                var topContext = Singleton<ContextManager>.Instance.PeekOrNull();
                 // If a timeout settlement is already on top, it is marked not timed out because
                 // the level was actually completed.
-                if (tempContext != null && tempContext.GetType() == typeof(LevelSettlementForChallengeContext))
+                if (topContext != null && topContext.GetType() == typeof(LevelSettlementForChallengeContext))
                 {
-                    (tempContext as LevelSettlementForChallengeContext).timeOut = false;
+                    (topContext as LevelSettlementForChallengeContext).timeOut = false;
                 }
                 Singleton<ContextManager>.Instance.Push(new LevelSettlementForChallengeContext(false));
             });
