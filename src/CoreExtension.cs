@@ -415,8 +415,7 @@ public static class CoreExtension
     {
         // The constant is the Unix epoch in ticks. A tick is 100 ns, so dividing by 10,000,000
         // gives whole Unix seconds, truncated toward zero.
-        long unix = (date.ToUniversalTime().Ticks - 621355968000000000L) / 10000000;
-        return unix;
+        return (date.ToUniversalTime().Ticks - 621355968000000000L) / 10000000;
     }
 
     /// <summary>
@@ -426,8 +425,7 @@ public static class CoreExtension
     {
         // The result is in local time.
         DateTime dtStart = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
-        DateTime time = dtStart.AddSeconds(Convert.ToDouble(unix));
-        return time;
+        return dtStart.AddSeconds(Convert.ToDouble(unix));
     }
 
     public static double GetToTatalDays(this DateTime d2, DateTime d1)

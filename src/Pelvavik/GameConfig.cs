@@ -193,8 +193,7 @@ namespace Pelvavik
             // "Last" means last in list order, not the highest id.
             List<ResponseSection> sections = GetSections(gameType);
             ResponseSection lastSection = sections.Count > 0 ? sections[sections.Count - 1] : null;
-            bool bRet = lastSection != null && lastSection.Id == sectionId;
-            return bRet;
+            return lastSection != null && lastSection.Id == sectionId;
         }
 
         /// <summary>

@@ -42,7 +42,7 @@ namespace Pelvavik
             Input.multiTouchEnabled = false;
             ClientVersion.IsTestClient = clientConfig.isTest;
 
-            LauncherView.SetProgress("初始化Fb", (int)(5), 0.2f);
+            LauncherView.SetProgress("初始化Fb", 5, 0.2f);
             yield return null;
             // The predicate always returns true, so WaitUntil finishes after one evaluation; the
             // try/catch keeps an SDK init failure from halting startup.
@@ -87,7 +87,7 @@ namespace Pelvavik
 
             PromotionUtil.instance.init (Application.productName, Application.platform == RuntimePlatform.IPhonePlayer ? "2" : "1");
 
-            LauncherView.SetProgress("基础库", (int)(10), 0.2f);
+            LauncherView.SetProgress("基础库", 10, 0.2f);
             MonoSingleton<NetManager>.Instance.Initialize(clientConfig.httpTimeOut);
             Singleton<ReportError>.Instance.Initialize(clientConfig.isTest);
             MonoSingleton<DownLoadManager>.Instance.Initialize(clientConfig.maxDownloads, clientConfig.maxErrorDownloads, clientConfig.useLog);
@@ -134,15 +134,15 @@ namespace Pelvavik
                 }
             }
 
-            LauncherView.SetProgress("初始化语言库", (int)(20), 0.2f);
+            LauncherView.SetProgress("初始化语言库", 20, 0.2f);
             MonoSingleton<LanguagesManager>.Instance.Initialize();
             yield return null;
 
-            LauncherView.SetProgress("预加载资源", (int)(25), 0.2f);
+            LauncherView.SetProgress("预加载资源", 25, 0.2f);
             // preload
             yield return StartCoroutine(Singleton<UIManager>.Instance.PreLoadObject<GameObject>(UIType.HomeView));
 
-            LauncherView.SetProgress("开始更新", (int)(30), 0.2f);
+            LauncherView.SetProgress("开始更新", 30, 0.2f);
             // onStart is the continuation; everything after configuration loading happens only
             // once PatchManager invokes it.
             MonoSingleton<PatchManager>.Instance.Initialize(onStart, clientConfig.isTest, clientConfig.useLog, clientConfig.devMode);
@@ -166,11 +166,11 @@ namespace Pelvavik
         /// </summary>
         void onStart(ResponseGames resGames, ResponseGames cacheGames)
         {
-            LauncherView.SetProgress("初始化游戏配置", (int)(50), 0.2f);
+            LauncherView.SetProgress("初始化游戏配置", 50, 0.2f);
             Singleton<GlobalGameController>.Instance.Initialize(clientConfig.globalGameConfig);
             Singleton<GameConfig>.Instance.Initialize(resGames, cacheGames, iv, key, clientConfig.useLog);
 
-            LauncherView.SetProgress("初始化云端配置", (int)(60), 0.2f);
+            LauncherView.SetProgress("初始化云端配置", 60, 0.2f);
             MonoSingleton<ServerConfig>.GetInstance().Initialize(clientConfig.isTest, (serverData) => {
                 onInitDataConfig(resGames, cacheGames, serverData);
             }, clientConfig.useLog);
@@ -194,7 +194,7 @@ namespace Pelvavik
                 return;
             }
 
-            LauncherView.SetProgress("初始化历史数据", (int)(70), 0.2f);
+            LauncherView.SetProgress("初始化历史数据", 70, 0.2f);
             // 先初始化历史数据，不然要和新端互通，让历史数据过来也挺麻烦的
             GameData.Instance.Initialize( serverData ); 
             MonoSingleton<ChallengeController>.Instance.Init();
@@ -221,7 +221,7 @@ namespace Pelvavik
 
             // The home scene loads only after the progress bar's 100% animation completes; the
             // launcher view is hidden just before HomeContext is pushed.
-            LauncherView.SetProgress("进入游戏", (int)(100), 0.2f, () =>
+            LauncherView.SetProgress("进入游戏", 100, 0.2f, () =>
             {
                 PelvavikSceneManager.DelayLoadToHome(0, false, () => {
                     LauncherView.Instance.SetActive(false);
