@@ -295,24 +295,24 @@ public static class CoreExtension
     {
         // A value not in the list has IndexOf -1, so the result is 0, the same as wrapping past
         // the last item. An empty list also gives 0.
-        int temp_index = input.IndexOf(value);
-        temp_index++;
-        if (temp_index >= input.Count)
+        int nextIndex = input.IndexOf(value);
+        nextIndex++;
+        if (nextIndex >= input.Count)
         {
-            temp_index = 0;
+            nextIndex = 0;
         }
-        return temp_index;
+        return nextIndex;
     }
 
     public static int GetNextIndex<T>(this List<T> input, int currentIndex)
     {
-        int temp_index = currentIndex;
-        temp_index++;
-        if (temp_index >= input.Count)
+        int nextIndex = currentIndex;
+        nextIndex++;
+        if (nextIndex >= input.Count)
         {
-            temp_index = 0;
+            nextIndex = 0;
         }
-        return temp_index;
+        return nextIndex;
     }
 
     /// <summary>

@@ -89,20 +89,20 @@ public class GlobalGameConfig : ScriptableObject
                     gameTypeConfigsHandled = new List<GameTypeConfig>(gameTypeConfigs);
                 }
 
-                var tmpGameType = gameTypeConfigs.Find(c => c.gameType == GameType.CHALLENGE);
-                var tmpGame = gameTypeConfigsHandled.Find(s => s.gameType == tmpGameType.gameType);
+                var challengeConfig = gameTypeConfigs.Find(c => c.gameType == GameType.CHALLENGE);
+                var handledChallengeConfig = gameTypeConfigsHandled.Find(s => s.gameType == challengeConfig.gameType);
 
                 // CHALLENGE shows from player level 5 on, at its source position: source [A,
                 // CHALLENGE, B] gives [A, B] at level 4 and [A, CHALLENGE, B] at level 5.
-                if (GameData.GetPlayerData().Level >= 5 && tmpGame == null && tmpGameType.isOn)
+                if (GameData.GetPlayerData().Level >= 5 && handledChallengeConfig == null && challengeConfig.isOn)
                 {
-                    gameTypeConfigsHandled.Insert(gameTypeConfigs.IndexOf(tmpGameType), tmpGameType);
+                    gameTypeConfigsHandled.Insert(gameTypeConfigs.IndexOf(challengeConfig), challengeConfig);
                 }
 
                 // Also removed once isOn is false, whatever the level.
-                if ((GameData.GetPlayerData().Level < 5 && tmpGame != null) || !tmpGameType.isOn)
+                if ((GameData.GetPlayerData().Level < 5 && handledChallengeConfig != null) || !challengeConfig.isOn)
                 {
-                    gameTypeConfigsHandled.Remove(tmpGame);
+                    gameTypeConfigsHandled.Remove(handledChallengeConfig);
                 }
             }
             return gameTypeConfigsHandled;

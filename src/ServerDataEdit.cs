@@ -11,14 +11,14 @@ public class ServerDataEdit : MonoBehaviour
     public ServerData serverData;
     private void Start()
     {
-        var newCode = MonoSingleton<ResourceLoader>.Instance.LoadConfigFromResource("pb_data");
-        if (newCode == null)
+        var bytes = MonoSingleton<ResourceLoader>.Instance.LoadConfigFromResource("pb_data");
+        if (bytes == null)
         {
             Debug.LogError("未找到文件");
             serverData = null;
             return;
         }
-        serverData = ProtobufHelper.DeserializeObject<ServerData>(newCode);
+        serverData = ProtobufHelper.DeserializeObject<ServerData>(bytes);
         // The save listener is added only when loading succeeded, so a missing file never gets
         // overwritten.
         GetComponent<UnityEngine.UI.Button>().onClick.AddListener(SaveServerData);
@@ -30,9 +30,9 @@ public class ServerDataEdit : MonoBehaviour
         {
             return;
         }
-        var newCode = ProtobufHelper.SerializeObject(serverData);
+        var bytes = ProtobufHelper.SerializeObject(serverData);
         // Overwrites the data file with the edited object, serialized with protobuf.
-        FileHelper.WriteAllBytes(PathHelper.PB_RES_DATA_FILEPATH_WITHEXTENSION, newCode);
+        FileHelper.WriteAllBytes(PathHelper.PB_RES_DATA_FILEPATH_WITHEXTENSION, bytes);
         Debug.LogError("已修改");
     }
 

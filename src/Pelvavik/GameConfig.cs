@@ -248,11 +248,11 @@ namespace Pelvavik
             // The key joins the enum name and the id with no separator, e.g. CHALLENGE with 12
             // gives "CHALLENGE12".
             var key = gameType.ToString() +  sectionId;
-            var temp = Instance.cacheObject.TryGet(key);
+            var sectionObject = Instance.cacheObject.TryGet(key);
             // When T is a reference type, cached objects are shared between callers, so changing a
             // returned object affects later calls.
-            if (temp != null)
-                return (T) temp;
+            if (sectionObject != null)
+                return (T) sectionObject;
             
             var data = GetSectionStr(gameType, sectionId);
             // A missing section is not stored, so the next call tries to load it again.
@@ -261,9 +261,9 @@ namespace Pelvavik
                 LogUtil.LogError("GetSectionObject failure:" + gameType.ToString() + "-" + sectionId);
                 return default(T);
             }
-            temp = strToObject(data);
-            Instance.cacheObject.TryAdd(key, temp);
-            return (T)temp;
+            sectionObject = strToObject(data);
+            Instance.cacheObject.TryAdd(key, sectionObject);
+            return (T)sectionObject;
         }
         /// <summary>
         /// 获取SectionStr数据
@@ -471,9 +471,9 @@ namespace Pelvavik
 
         public static ResponseSection GetFirstSection(GameType gameType)
         {
-            var games = GetSections(gameType);
-            if (games.Count > 0)
-                return games[0];
+            var sections = GetSections(gameType);
+            if (sections.Count > 0)
+                return sections[0];
 
             return null;
         }
