@@ -295,24 +295,24 @@ public static class CoreExtension
     {
         // A value not in the list has IndexOf -1, so the result is 0, the same as wrapping past
         // the last item. An empty list also gives 0.
-        int temp_index = input.IndexOf(value);
-        temp_index++;
-        if (temp_index >= input.Count)
+        int nextIndex = input.IndexOf(value);
+        nextIndex++;
+        if (nextIndex >= input.Count)
         {
-            temp_index = 0;
+            nextIndex = 0;
         }
-        return temp_index;
+        return nextIndex;
     }
 
     public static int GetNextIndex<T>(this List<T> input, int currentIndex)
     {
-        int temp_index = currentIndex;
-        temp_index++;
-        if (temp_index >= input.Count)
+        int nextIndex = currentIndex;
+        nextIndex++;
+        if (nextIndex >= input.Count)
         {
-            temp_index = 0;
+            nextIndex = 0;
         }
-        return temp_index;
+        return nextIndex;
     }
 
     /// <summary>
@@ -415,8 +415,7 @@ public static class CoreExtension
     {
         // The constant is the Unix epoch in ticks. A tick is 100 ns, so dividing by 10,000,000
         // gives whole Unix seconds, truncated toward zero.
-        long unix = (date.ToUniversalTime().Ticks - 621355968000000000L) / 10000000;
-        return unix;
+        return (date.ToUniversalTime().Ticks - 621355968000000000L) / 10000000;
     }
 
     /// <summary>
@@ -426,8 +425,7 @@ public static class CoreExtension
     {
         // The result is in local time.
         DateTime dtStart = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
-        DateTime time = dtStart.AddSeconds(Convert.ToDouble(unix));
-        return time;
+        return dtStart.AddSeconds(Convert.ToDouble(unix));
     }
 
     public static double GetToTatalDays(this DateTime d2, DateTime d1)
