@@ -70,7 +70,7 @@ public class HonorItem : MonoBehaviour
 	/// <summary>
 	/// Blank padding slots at either end of the honor row.
 	/// </summary>
-	public void setEmput() {
+	public void setEmpty() {
 		normalPanel.SetActive (false);
 		barLeftPanel.SetActive (false);
 		barRightPanel.SetActive (false);

@@ -21,7 +21,7 @@ public class HonorView : BaseView
 	/// Slots beyond the honors: a blank and a left end bar before, a right end bar and a blank
 	/// after.
 	/// </summary>
-	private int EMPUT_HONOR_COUNT = 4;
+	private int EMPTY_HONOR_COUNT = 4;
 	private static float itemWidth = 240f;
 	public HonorScrollerView honorScrollerView;
 	public Sprite riseUp;
@@ -29,10 +29,10 @@ public class HonorView : BaseView
 	public GameObject content;
 	public GameObject viewPort;
 
-	private static float speceing = 0f;
+	private static float spacing = 0f;
 	
 	private Timer scrollBackTimer;
-	private Tweener scrollBackweener;
+	private Tweener scrollBackTweener;
 
 	public override void OnEnter(BaseContext context)
 	{
@@ -53,7 +53,7 @@ public class HonorView : BaseView
 
 
 		List<int> HonorLevels = HonorManager.getHonorLevels ();
-		for (int i = 0; i < HonorLevels.Count + EMPUT_HONOR_COUNT; i++) {
+		for (int i = 0; i < HonorLevels.Count + EMPTY_HONOR_COUNT; i++) {
 			GameObject imgObject = GameObject.Instantiate (this.honorItemPrefb);
 			imgObject.transform.SetParent (this.honorItemsContent.transform);
 			imgObject.transform.localScale = Vector3.one;
@@ -63,8 +63,8 @@ public class HonorView : BaseView
 			HonorItem honorItem = imgObject.GetComponent<HonorItem> ();
 			// Layout for n honors: slot 0 blank, 1 left bar, 2..n+1 honors (index i-2), n+2 right
 			// bar, n+3 blank.
-			if (i == 0 || i == HonorLevels.Count + EMPUT_HONOR_COUNT - 1) {
-				honorItem.setEmput ();
+			if (i == 0 || i == HonorLevels.Count + EMPTY_HONOR_COUNT - 1) {
+				honorItem.setEmpty ();
 			} else if (i == 1){
 			    	honorItem.setEndBar (true);
 			} else if (i == HonorLevels.Count + 2) {
@@ -82,8 +82,8 @@ public class HonorView : BaseView
 			Vector3 pos = imgObject.transform.localPosition;
 			imgObject.transform.localPosition = new Vector3 (pos.x, pos.y, 0f);
 
-			GameProgressInfo honorItem = imgObject.GetComponent<GameProgressInfo> ();
-			honorItem.gameType = gamesInfos [i].GameType.ToGameType();
+			GameProgressInfo gameProgressInfo = imgObject.GetComponent<GameProgressInfo> ();
+			gameProgressInfo.gameType = gamesInfos [i].GameType.ToGameType();
 		}
 
 		// The percent text is redrawn once the server replies successfully.
@@ -121,9 +121,9 @@ public class HonorView : BaseView
 			float viewportWidth = ((RectTransform) viewPort.transform).rect.width;
 			// Slot center minus half the viewport: with 240 wide slots, honor 0 at slot 2 in a 720
 			// viewport gives 2*240+120-360 = 240.
-			float newNormalizedPosition = honorIndex * itemWidth + speceing * honorIndex + itemWidth / 2 - viewportWidth / 2;
-			int total = HonorLevels.Count + 4;
-			float totalWidth = total * itemWidth + speceing * (total - 1);
+			float newNormalizedPosition = honorIndex * itemWidth + spacing * honorIndex + itemWidth / 2 - viewportWidth / 2;
+			int total = HonorLevels.Count + EMPTY_HONOR_COUNT;
+			float totalWidth = total * itemWidth + spacing * (total - 1);
 			
 			LogUtil.Log ("newNormalizedPosition" + newNormalizedPosition);
 		    	LogUtil.Log ("totalWidth" + totalWidth);
@@ -145,7 +145,7 @@ public class HonorView : BaseView
 	        if (hasAnim)
 	        {
 	            
-		    scrollBackweener = DOTween.To(() => content.transform.localPosition.x, x => content.transform.localPosition =  new Vector2(x, positionY), newNormalizedPosition, 1f).SetEase(Ease.InOutQuart).OnComplete(()=>{
+		    scrollBackTweener = DOTween.To(() => content.transform.localPosition.x, x => content.transform.localPosition =  new Vector2(x, positionY), newNormalizedPosition, 1f).SetEase(Ease.InOutQuart).OnComplete(()=>{
 			    if(onFinish != null)
 			    {
 				onFinish();
@@ -185,8 +185,8 @@ public class HonorView : BaseView
 			scrollBackTimer.Cancel ();
 		}
 		
-		if (scrollBackweener != null) {
-			scrollBackweener.Kill ();
+		if (scrollBackTweener != null) {
+			scrollBackTweener.Kill ();
 		}
 	}
 
