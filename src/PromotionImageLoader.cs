@@ -147,10 +147,10 @@ public class PromotionImageLoader
         Texture2D texture = www.texture;
         www.Dispose();
         //创建一个sprite
-        Sprite mSp = Sprite.Create(texture, new Rect(0.0f, 0.0f, texture.width, texture.height), new Vector2(0, 0));
+        Sprite sprite = Sprite.Create(texture, new Rect(0.0f, 0.0f, texture.width, texture.height), new Vector2(0, 0));
 
-        spriteCache.Set(url.GetHashCode(), mSp);
+        spriteCache.Set(url.GetHashCode(), sprite);
 
-        onImageLoadFinish(url,mSp);
+        onImageLoadFinish(url,sprite);
     }
 }

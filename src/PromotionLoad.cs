@@ -96,8 +96,6 @@ public class PromotionLoad
                             break;
                         }
 
-                        string code = result.code;
-
                         if (result.data == null || result.data.Count < 1)
                         {
                             failCount = RETRY_COUNT;

@@ -20,7 +20,7 @@ public class PromotionUtil : MonoBehaviour
     /// Set in Awake, so it is null until a PromotionUtil component has woken up in the scene.
     /// </summary>
     public static PromotionUtil instance;
-    string postUrl; 
+    string requestUrl; 
     private PromotionLoad loadClient;
 
     public string Platform = String.Empty;
@@ -51,7 +51,7 @@ public class PromotionUtil : MonoBehaviour
         Platform = platform;
         Channel = channel;
         // The request URL is fixed at init time, and every later load() call reuses it.
-        postUrl = SERVER + "getpromotion?ch=" + channel + "&p=" + platform;
+        requestUrl = SERVER + "getpromotion?ch=" + channel + "&p=" + platform;
         this.loadClient = new PromotionLoad();
         initCallback();
     }
@@ -63,7 +63,7 @@ public class PromotionUtil : MonoBehaviour
     {
         if(loadClient != null)
         {
-            loadClient.load(this, postUrl);
+            loadClient.load(this, requestUrl);
         }
     }
 

@@ -77,16 +77,16 @@ public class PromotionsActivityView : AnimateView
         switch (context.type)
         {
             case IAPConfig.DiscountType.Dialog_240__0_99:
-                Set5PromotionPanel(0.99f, 240, 5, IAPConfig.DiscountType.Dialog_240__0_99);
+                SetPromotionPanel(0.99f, 240, 5, IAPConfig.DiscountType.Dialog_240__0_99);
                 break;
             case IAPConfig.DiscountType.Dialog_660__2_99:
-                Set5PromotionPanel(2.99f, 660, 6, IAPConfig.DiscountType.Dialog_660__2_99);
+                SetPromotionPanel(2.99f, 660, 6, IAPConfig.DiscountType.Dialog_660__2_99);
                 break;
             case IAPConfig.DiscountType.Dialog_1440__4_99:
-                Set5PromotionPanel(4.99f, 1440, 5, IAPConfig.DiscountType.Dialog_1440__4_99);
+                SetPromotionPanel(4.99f, 1440, 5, IAPConfig.DiscountType.Dialog_1440__4_99);
                 break;
             case IAPConfig.DiscountType.Dialog_3120__9_99:
-                Set5PromotionPanel(9.99f, 3120, 5, IAPConfig.DiscountType.Dialog_3120__9_99);
+                SetPromotionPanel(9.99f, 3120, 5, IAPConfig.DiscountType.Dialog_3120__9_99);
                 break;
 
         }
@@ -94,7 +94,7 @@ public class PromotionsActivityView : AnimateView
     /// <summary>
     /// promotionNumber is shown times ten as a percentage: 5 becomes "50%", 6 becomes "60%".
     /// </summary>
-    void Set5PromotionPanel(float price, int coin, float promotionNumber, IAPConfig.DiscountType t)
+    void SetPromotionPanel(float price, int coin, float promotionNumber, IAPConfig.DiscountType discountType)
     {
         m_PromotionPanel.SetActive(true);
         m_lastPanel = m_PromotionPanel;
@@ -105,7 +105,7 @@ public class PromotionsActivityView : AnimateView
         m_PromotionNumber.text = (promotionNumber * 10) + "%\nfree";
         // The remaining time comes from a prefs key per discount type, so each offer keeps its own
         // end time across openings.
-        countDown.StartDown(DateTimeManager.Instance.GetTimeSpanFromNowToPrefs("KEY_DiscountDialog" + t), OnCountDownEnd, DateTimeManager.FormatType.MMSS);
+        countDown.StartDown(DateTimeManager.Instance.GetTimeSpanFromNowToPrefs("KEY_DiscountDialog" + discountType), OnCountDownEnd, DateTimeManager.FormatType.MMSS);
     }
 
     private void OnCountDownEnd()
