@@ -6,13 +6,13 @@ public class EmailUtil
 {
     public static void ContactUs(string content)
     {
-        string AppName = "pb_support@puzzlebox.example";
+        string supportEmail = "pb_support@puzzlebox.example";
         string platform = string.Empty;
         platform = "Android";
 
         string Subject = "PuzzleBox V" + Application.version + " " + platform;
 
-        SendEmail(AppName, Subject, content);
+        SendEmail(supportEmail, Subject, content);
     }
 
     public static void SendEmail(string email, string subject, string body)
@@ -29,7 +29,6 @@ public class EmailUtil
 
     public static string getDefalutContent()
     {
-        string str = string.Empty;
             StringBuilder sb = new StringBuilder();
 
             sb.AppendLine("--------------------------");
@@ -54,8 +53,7 @@ public class EmailUtil
             sb.AppendLine("Screen=" + Screen.width + "x" + Screen.height);
             sb.AppendLine("Language=" + Application.systemLanguage);
 
-            str = sb.ToString();
-        return str;
+        return sb.ToString();
     }
 
 

@@ -175,9 +175,7 @@ public class ShareManager : BaseMonoSingleton<ShareManager> {
         }
         // Example: online iPhone with askfriend gives ".../link?p=2&f=" followed by that enum's
         // integer value.
-        string url = (ClientVersion.IsTestClient ? testUrl : onlineUrl) + "?p="+p+"&f="+((int)from);
-
-        return url;
+        return (ClientVersion.IsTestClient ? testUrl : onlineUrl) + "?p="+p+"&f="+((int)from);
     }
 
 }
