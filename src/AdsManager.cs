@@ -338,7 +338,7 @@ public class AdsManager : MonoBehaviour
         // Loading starts one level before showing is allowed. With adDisplayLevel 5, a load
         // happens at 4 completed levels and a show first passes at 5, so an ad is already cached
         // when it is first permitted.
-        if (GameData.GelAllCompletedLevels() + 1 < ServerConfig.GetInstance().ServerData.adsettings.adDisplayLevel)
+        if (GameData.GetAllCompletedLevels() + 1 < ServerConfig.GetInstance().ServerData.adsettings.adDisplayLevel)
         {
             LogUtil.LogError("[TestInfo] 插页广告不加载:未达到云端数据关卡要求");
             return;
@@ -440,7 +440,7 @@ public class AdsManager : MonoBehaviour
 
         // Unlike loadInterstitial there is no +1 here: the completed count itself must reach
         // adDisplayLevel.
-        if (GameData.GelAllCompletedLevels() < ServerConfig.GetInstance().ServerData.adsettings.adDisplayLevel)
+        if (GameData.GetAllCompletedLevels() < ServerConfig.GetInstance().ServerData.adsettings.adDisplayLevel)
         {
             LogUtil.LogError("[TestInfo] 插页广告不显示:未满足云端数据关卡要求");
             return false;
@@ -603,10 +603,10 @@ public class AdsManager : MonoBehaviour
         }
         {
            
-            LogUtil.LogError("" + GameData.GelAllCompletedLevels() + " -- " + ServerConfig.GetInstance().ServerData.adsettings.bannerAdDisplayLevel);
-            if (GameData.GelAllCompletedLevels() < ServerConfig.GetInstance().ServerData.adsettings.bannerAdDisplayLevel)
+            LogUtil.LogError("" + GameData.GetAllCompletedLevels() + " -- " + ServerConfig.GetInstance().ServerData.adsettings.bannerAdDisplayLevel);
+            if (GameData.GetAllCompletedLevels() < ServerConfig.GetInstance().ServerData.adsettings.bannerAdDisplayLevel)
             {
-                LogUtil.LogError("[TestInfo] banner广告不显示:未满足云端数据关卡要求\n" + GameData.GelAllCompletedLevels() + " -- " + ServerConfig.GetInstance().ServerData.adsettings.bannerAdDisplayLevel);
+                LogUtil.LogError("[TestInfo] banner广告不显示:未满足云端数据关卡要求\n" + GameData.GetAllCompletedLevels() + " -- " + ServerConfig.GetInstance().ServerData.adsettings.bannerAdDisplayLevel);
                 return;
             }
 

@@ -13,7 +13,7 @@ public class FacebookFollowLogic : BaseMonoSingleton<FacebookFollowLogic>, IDiap
     
     public bool NeedShow()
     {
-        int count = GameData.GelAllCompletedLevels();
+        int count = GameData.GetAllCompletedLevels();
         bool isShown = HPrefs.GetValue<bool>(KEY_FACEBOOK_FOLLOW_SHOWN);
         // 90 completed levels is not enough, and 91 qualifies.
         if (count > 90  && ! isShown && PelvavikSceneManager.IsGame())

@@ -28,7 +28,7 @@ public class GameData
     public GameUnlockData mTempUnlockSectionData = new GameUnlockData("KEY_GAME_TEMP_UNLOCK_SECTION_DATA", false);
 
     [JsonProperty("lastPlay")]
-    public GameType mLastPaly = GameType.UNKNOW;
+    public GameType mLastPlay = GameType.UNKNOW;
     [JsonProperty("lastRealPlay")]
     public GameType mLastRealPlay = GameType.UNKNOW;
     [JsonProperty("newPlayerRewardsTimes")]
@@ -306,7 +306,7 @@ public class GameData
                             // loaded.
                             if (_instance.mPlayerData.Exp > 0 || _instance.mPlayerData.Level > 0)
                             {
-                                if (_instance.mGameLevelData != null && _instance.mGameLevelData.GelAllCompletedLevels() <= 0)
+                                if (_instance.mGameLevelData != null && _instance.mGameLevelData.GetAllCompletedLevels() <= 0)
                                 {
                                     reportMsg = "///GameData reload gameLevelData failured 2 " + gameData;
                                 }
@@ -351,7 +351,7 @@ public class GameData
         {
             mServerData = serverData;
             mPlayerData.OnValueChanged += OnPlayerValueChanged;
-            mGameUnlockData.OnUnLockGames += OnUnlocakNewGame;
+            mGameUnlockData.OnUnLockGames += OnUnlockNewGame;
             if (NewPlayer)
             {
                 mPlayerData.SetDefaultValue(0, 0, serverData.global.initialCoin);
@@ -448,7 +448,7 @@ public class GameData
         Umeng.GA.SetUserLevel(level);
     }
 
-    private void OnUnlocakNewGame(enUnlockGameType enUnlockGameType, string game)
+    private void OnUnlockNewGame(enUnlockGameType enUnlockGameType, string game)
     {
         LogUtil.LogError("解锁新游戏:" + enUnlockGameType + "  " + game);
         Save();
@@ -566,9 +566,9 @@ public class GameData
         return count;
     }
 
-    public static int GelAllCompletedLevels()
+    public static int GetAllCompletedLevels()
     {
-        return Instance.mGameLevelData.GelAllCompletedLevels();
+        return Instance.mGameLevelData.GetAllCompletedLevels();
     }
 
 
@@ -582,8 +582,8 @@ public class GameData
     public static void SetLastPlayGame(GameType gameType)
     {
         // The save is triggered only when the value actually changes.
-        bool changed = GameData.Instance.mLastPaly != gameType;
-        Instance.mLastPaly = gameType;
+        bool changed = GameData.Instance.mLastPlay != gameType;
+        Instance.mLastPlay = gameType;
         if (changed)
         {
             Instance.OnGameDataChangedEvent(Instance);
@@ -592,7 +592,7 @@ public class GameData
 
     public static GameType GetLastPlayGame()
     {
-        return Instance.mLastPaly;
+        return Instance.mLastPlay;
     }
 
     public static DateTime GetLastGetNewPlayerRewardsTime()
@@ -799,7 +799,7 @@ public class GameData
         {
             SetVideoADDay(ts.Days);
             SetVideoADWatchCount(0);
-            SeVideoADCount(0);
+            SetVideoADCount(0);
             int times = ServerConfig.Instance.ServerData.adsettings.videoTimes;
             return times;
         }
@@ -809,7 +809,7 @@ public class GameData
             int oldCount = GetVideoADCount();
             if (oldCount > 0)
             {
-                SeVideoADCount(0);
+                SetVideoADCount(0);
                 SetVideoADWatchCount(times - oldCount);
                 return oldCount;
             }
@@ -820,7 +820,7 @@ public class GameData
     }
 
     [Obsolete]
-    public static void SeVideoADCount(int count)
+    public static void SetVideoADCount(int count)
     {
         HPrefs.SetValue<int>("PUZZLEBOX_VIDEO_AD_COUNT", count);
     }

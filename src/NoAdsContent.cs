@@ -12,7 +12,7 @@ public class NoAdsContent : BaseContext
     public static bool NeedShowView()
     {
         return !GameData.HasBoughtNoAd()
-            && GameData.GelAllCompletedLevels() >= LocalData.Instance.NoAdsDialog_FromLevelStart
+            && GameData.GetAllCompletedLevels() >= LocalData.Instance.NoAdsDialog_FromLevelStart
             && !DateTimeManager.Instance.IsToDay(DateTimeManager.KEY_NoAdDialogLastDate);
     }
 }

@@ -174,7 +174,7 @@ public class GameLevelData
         GameSectionData sectionData = gameTypeSectionsData.GetSectionData(sectionId);
         return null == sectionData ? 0 : sectionData.GetCompletedLevelCount();
     }
-    public int GelAllCompletedLevels()
+    public int GetAllCompletedLevels()
     {
         int ret = 0;
         foreach (GameSectionsData gameTypeSections in mLevelProgress)

@@ -74,7 +74,7 @@ public class DialogTests
         // The no-ads offer: once a day from LocalData's level count on.
         DateTimeManager.Instance.SaveTime(DateTimeManager.KEY_NoAdDialogLastDate, -24);
         int fromLevel = LocalData.Instance.NoAdsDialog_FromLevelStart;
-        LocalData.Instance.NoAdsDialog_FromLevelStart = GameData.GelAllCompletedLevels();
+        LocalData.Instance.NoAdsDialog_FromLevelStart = GameData.GetAllCompletedLevels();
         Assert.Contains("UIRoot/NoAdView", game.GoHome());
         LocalData.Instance.NoAdsDialog_FromLevelStart = fromLevel;
         Assert.DoesNotContain("UIRoot/NoAdView", game.Run("tap UIRoot/NoAdView/btnClose", "wait 1", "show"));
@@ -123,7 +123,7 @@ public class DialogTests
         // Due from now on (Home would show it first).
         DateTimeManager.Instance.SaveTime(DateTimeManager.KEY_NoAdDialogLastDate, -24);
         int fromLevel = LocalData.Instance.NoAdsDialog_FromLevelStart;
-        LocalData.Instance.NoAdsDialog_FromLevelStart = GameData.GelAllCompletedLevels();
+        LocalData.Instance.NoAdsDialog_FromLevelStart = GameData.GetAllCompletedLevels();
         LevelManager.playGame(GameType.FLOW, GameConfig.GetFirstSection(GameType.FLOW).Id, 1);
         string level = game.Run("wait 3", "show");
         LocalData.Instance.NoAdsDialog_FromLevelStart = fromLevel;
