@@ -145,15 +145,15 @@ public sealed class HPrefs
         }
         else if (vType != null)
         {
-            string stm = PlayerPrefs.GetString(key, string.Empty);
+            string json = PlayerPrefs.GetString(key, string.Empty);
             // A missing key or an empty string yields default(T) without calling the deserializer.
-            if (string.IsNullOrEmpty(stm))
+            if (string.IsNullOrEmpty(json))
             {
                 return default(T);
             }
             else
             {
-                return JsonHelper.DeserializeObject<T>(stm);
+                return JsonHelper.DeserializeObject<T>(json);
             }
         }
         return default(T);

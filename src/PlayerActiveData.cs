@@ -22,7 +22,7 @@ public class PlayerActiveData
         DateTime today = DateTime.Today;
         List<ActiveLevelsData> needClear = new List<ActiveLevelsData>();
         int count = 0;
-        List<ActiveLevelsData> temp = new List<ActiveLevelsData>(levelsHistory);
+        List<ActiveLevelsData> historyWithToday = new List<ActiveLevelsData>(levelsHistory);
         // Only an entry dated exactly today (midnight) matches; the history keeps date-only
         // values.
         ActiveLevelsData lastDay = levelsHistory.Find(s => s.dateTime == today);
@@ -31,7 +31,7 @@ public class PlayerActiveData
             // Today is appended to the copy only, so a gap between the last saved day and today
             // also counts as a break without changing the saved list.
             lastDay = new ActiveLevelsData(today, 0);
-            temp.Add(lastDay);
+            historyWithToday.Add(lastDay);
         }
         
         int lastRight = -1;
@@ -39,9 +39,9 @@ public class PlayerActiveData
         // earlier than the one before it, is a break. lastRight keeps the highest break index, so
         // only the newest run survives. Example: days 1, 2, 5, 6 gives a break at index 2, and
         // days 1 and 2 are cleared.
-        for(int i = temp.Count - 1; i > 0; i--)
+        for(int i = historyWithToday.Count - 1; i > 0; i--)
         {
-            double offset = temp[i].dateTime.GetToTatalDays(temp[i-1].dateTime);
+            double offset = historyWithToday[i].dateTime.GetToTatalDays(historyWithToday[i-1].dateTime);
             if(offset > 1 || offset < 0)
             {
                 if(lastRight < i)
@@ -52,7 +52,7 @@ public class PlayerActiveData
         }
         for (int i = 0; i < lastRight; i++)
         {
-            ActiveLevelsData d = temp[i];
+            ActiveLevelsData d = historyWithToday[i];
             // Today is never removed, even if it sits before the break.
             if(d != null && d.dateTime != today)
             {

@@ -63,17 +63,17 @@ public class GameSectionData : baseStringData
     {
         // The id is accepted only if it is higher than the current one, which keeps the value from
         // going down. A repeated id or a lower id returns false.
-        bool bHas = LastCompletedLevelId < id;
-        if (bHas)
+        bool isHigher = LastCompletedLevelId < id;
+        if (isHigher)
         {
             LastCompletedLevelId = id;
         }
 
-        if (bHas && !PreviewLevels.Contains(id))
+        if (isHigher && !PreviewLevels.Contains(id))
         {
             PreviewLevels.Add(id);
         }
-        return bHas;
+        return isHigher;
     }
     public int GetCompletedLevelCount()
     {
@@ -282,22 +282,22 @@ public class VideoGameUnlockData
 
     public static VideoGameUnlockData Create()
     {
-        VideoGameUnlockData obj = HPrefs.GetValue<VideoGameUnlockData>(SaveKey);
-        if(obj == null)
+        VideoGameUnlockData data = HPrefs.GetValue<VideoGameUnlockData>(SaveKey);
+        if(data == null)
         {
-            obj = new VideoGameUnlockData();
+            data = new VideoGameUnlockData();
         }
         // Saved JSON that lacks these fields can leave the dictionaries null, so they are
         // recreated after loading.
-        if(obj.unlockVideoGames == null)
+        if(data.unlockVideoGames == null)
         {
-            obj.unlockVideoGames = new Dictionary<GameType, int>();
+            data.unlockVideoGames = new Dictionary<GameType, int>();
         }
-        if(obj.unlockVideoGameSections == null)
+        if(data.unlockVideoGameSections == null)
         {
-            obj.unlockVideoGameSections = new Dictionary<GameType, string>();
+            data.unlockVideoGameSections = new Dictionary<GameType, string>();
         }
-        return obj;
+        return data;
     }
 
     public int GetCountByGameType(GameType gameType)
@@ -447,12 +447,12 @@ public class GameUnlockData
     {
         if (pref_key != string.Empty)
         {
-            List<string> tmp = HPrefs.GetValue<List<string>>(pref_key);
-            if (null != tmp && tmp.Count > 0)
+            List<string> savedGames = HPrefs.GetValue<List<string>>(pref_key);
+            if (null != savedGames && savedGames.Count > 0)
             {
                 // Loaded names are appended, not replacing the list, so calling this twice leaves
                 // duplicates.
-                unlockGames.AddRange(tmp);
+                unlockGames.AddRange(savedGames);
             }
         }
     }
