@@ -107,8 +107,7 @@ public class ConfigVersion
             Debug.Assert(configResData != null);
             if (configResData != null && configResData.Length > 0)
             {
-                string strCv = Encoding.UTF8.GetString(configResData);
-                config = StringToConfigVersion(strCv);
+                config = StringToConfigVersion(Encoding.UTF8.GetString(configResData));
                 // 第一次进入游戏先减一 目的是拉升服务器配置版本低与本版本文件
                 if (!PlayerPrefs.HasKey("FIRST_IN_KEY"))
                 {

@@ -203,8 +203,7 @@ public class GameData
             // Any read failure gives a default DateTime, which counts as never rewarded.
             try
             {
-                DateTime time = HPrefs.GetValue<DateTime>("PUZZLEBOX_LAST_GOT_TIMEREWARD");
-                return time;
+                return HPrefs.GetValue<DateTime>("PUZZLEBOX_LAST_GOT_TIMEREWARD");
             }
             catch (Exception)
             {
@@ -800,8 +799,7 @@ public class GameData
             SetVideoADDay(ts.Days);
             SetVideoADWatchCount(0);
             SetVideoADCount(0);
-            int times = ServerConfig.Instance.ServerData.adsettings.videoTimes;
-            return times;
+            return ServerConfig.Instance.ServerData.adsettings.videoTimes;
         }
         else if (ts.Days == day)
         {

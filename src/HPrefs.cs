@@ -140,8 +140,7 @@ public sealed class HPrefs
         }
         else if (vType == typeof(long))
         {
-            var l = long.Parse(PlayerPrefs.GetString(key, "0"));
-            return (T)Convert.ChangeType(l, vType);
+            return (T)Convert.ChangeType(long.Parse(PlayerPrefs.GetString(key, "0")), vType);
         }
         else if (vType != null)
         {

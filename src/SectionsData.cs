@@ -411,12 +411,11 @@ public class GameUnlockData
 
     public void DoUnlockGames(List<string> needUnlockGames, enUnlockGameType _enUnlockGameType)
     {
-        List<string> ret = new List<string>();
         foreach (string s in needUnlockGames)
         {
             if (!IsUnlock(s))
             {
-                bool bret = Add(s, _enUnlockGameType, true);
+                Add(s, _enUnlockGameType, true);
             }
         }
         // Writes happen even when nothing new was unlocked. Callbacks for each unlock run before
