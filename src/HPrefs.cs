@@ -140,20 +140,19 @@ public sealed class HPrefs
         }
         else if (vType == typeof(long))
         {
-            var l = long.Parse(PlayerPrefs.GetString(key, "0"));
-            return (T)Convert.ChangeType(l, vType);
+            return (T)Convert.ChangeType(long.Parse(PlayerPrefs.GetString(key, "0")), vType);
         }
         else if (vType != null)
         {
-            string stm = PlayerPrefs.GetString(key, string.Empty);
+            string json = PlayerPrefs.GetString(key, string.Empty);
             // A missing key or an empty string yields default(T) without calling the deserializer.
-            if (string.IsNullOrEmpty(stm))
+            if (string.IsNullOrEmpty(json))
             {
                 return default(T);
             }
             else
             {
-                return JsonHelper.DeserializeObject<T>(stm);
+                return JsonHelper.DeserializeObject<T>(json);
             }
         }
         return default(T);
