@@ -90,37 +90,37 @@ public class AdsManager : MonoBehaviour
         if (typeof(IAdsInterstitialHandle).IsAssignableFrom(typeof(T)))
         {
             interstitialHandle = (IAdsInterstitialHandle)GetComponent<T>();
-            interstitialHandle.OnInterstitialClosed += onInterstitialClose1;
-            interstitialHandle.OnInterstitialClicked += onInterstitialClicked1;
+            interstitialHandle.OnInterstitialClosed += adHandle_OnInterstitialClosed;
+            interstitialHandle.OnInterstitialClicked += adHandle_OnInterstitialClicked;
         }
 
         if (typeof(IAdsMultipleInterstitialHandle).IsAssignableFrom(typeof(T)))
         {
             multipleInterstitialHandle = (IAdsMultipleInterstitialHandle)GetComponent<T>();
-            multipleInterstitialHandle.OnInterstitialClosed += onInterstitialClose1;
-            multipleInterstitialHandle.OnInterstitialClicked += onInterstitialClicked1;
+            multipleInterstitialHandle.OnInterstitialClosed += adHandle_OnInterstitialClosed;
+            multipleInterstitialHandle.OnInterstitialClicked += adHandle_OnInterstitialClicked;
         }
 
         if (typeof(IAdsRewardVideoHandle).IsAssignableFrom(typeof(T)))
         {
             rewardVideoHandle = (IAdsRewardVideoHandle)GetComponent<T>();
-            rewardVideoHandle.OnRewardVideoClose += onRewardVideoClose1;
-            rewardVideoHandle.OnRewardVideoComplete += onRewardVideoComplete1;
-            rewardVideoHandle.OnRewardVideoClicked += onRewardVideoClicked1;
+            rewardVideoHandle.OnRewardVideoClose += adHandle_OnRewardVideoClose;
+            rewardVideoHandle.OnRewardVideoComplete += adHandle_OnRewardVideoComplete;
+            rewardVideoHandle.OnRewardVideoClicked += adHandle_OnRewardVideoClicked;
         }
 
         if (typeof(IAdsMultipleRewardVideoHandle).IsAssignableFrom(typeof(T)))
         {
             multipleRewardVideoHandle = (IAdsMultipleRewardVideoHandle)GetComponent<T>();
-            multipleRewardVideoHandle.OnRewardVideoClose += onRewardVideoClose1;
-            multipleRewardVideoHandle.OnRewardVideoComplete += onRewardVideoComplete1;
-            multipleRewardVideoHandle.OnRewardVideoClicked += onRewardVideoClicked1;
+            multipleRewardVideoHandle.OnRewardVideoClose += adHandle_OnRewardVideoClose;
+            multipleRewardVideoHandle.OnRewardVideoComplete += adHandle_OnRewardVideoComplete;
+            multipleRewardVideoHandle.OnRewardVideoClicked += adHandle_OnRewardVideoClicked;
         }
         
         if (typeof(IAdsBannerHandle).IsAssignableFrom(typeof(T)))
         {
             bannerHandle = (IAdsBannerHandle)GetComponent<T>();
-            bannerHandle.OnBannerClicked += onBannerClicked1;
+            bannerHandle.OnBannerClicked += adHandle_OnBannerClicked;
             bannerHandle.OnBannerRemoved += onBannerRemoved;
             bannerHandle.OnBannerLoadResult += onBannerLoadResult;
         }
@@ -229,33 +229,33 @@ public class AdsManager : MonoBehaviour
     {
         if(interstitialHandle != null)
         {
-            interstitialHandle.OnInterstitialClosed -= onInterstitialClose1;
-            interstitialHandle.OnInterstitialClicked -= onInterstitialClicked1;
+            interstitialHandle.OnInterstitialClosed -= adHandle_OnInterstitialClosed;
+            interstitialHandle.OnInterstitialClicked -= adHandle_OnInterstitialClicked;
         }
 
         if(multipleInterstitialHandle!= null)
         {
-            multipleInterstitialHandle.OnInterstitialClosed -= onInterstitialClose1;
-            multipleInterstitialHandle.OnInterstitialClicked -= onInterstitialClicked1;
+            multipleInterstitialHandle.OnInterstitialClosed -= adHandle_OnInterstitialClosed;
+            multipleInterstitialHandle.OnInterstitialClicked -= adHandle_OnInterstitialClicked;
         }
 
         if(rewardVideoHandle != null)
         {
-            rewardVideoHandle.OnRewardVideoClose -= onRewardVideoClose1;
-            rewardVideoHandle.OnRewardVideoComplete -= onRewardVideoComplete1;
-            rewardVideoHandle.OnRewardVideoClicked -= onRewardVideoClicked1;
+            rewardVideoHandle.OnRewardVideoClose -= adHandle_OnRewardVideoClose;
+            rewardVideoHandle.OnRewardVideoComplete -= adHandle_OnRewardVideoComplete;
+            rewardVideoHandle.OnRewardVideoClicked -= adHandle_OnRewardVideoClicked;
         }
 
         if(multipleRewardVideoHandle != null)
         {
-            multipleRewardVideoHandle.OnRewardVideoClose -= onRewardVideoClose1;
-            multipleRewardVideoHandle.OnRewardVideoComplete -= onRewardVideoComplete1;
-            multipleRewardVideoHandle.OnRewardVideoClicked -= onRewardVideoClicked1;
+            multipleRewardVideoHandle.OnRewardVideoClose -= adHandle_OnRewardVideoClose;
+            multipleRewardVideoHandle.OnRewardVideoComplete -= adHandle_OnRewardVideoComplete;
+            multipleRewardVideoHandle.OnRewardVideoClicked -= adHandle_OnRewardVideoClicked;
         }
 
         if(bannerHandle != null)
         {
-            bannerHandle.OnBannerClicked -= onBannerClicked1;
+            bannerHandle.OnBannerClicked -= adHandle_OnBannerClicked;
             bannerHandle.OnBannerRemoved -= onBannerRemoved;
             bannerHandle.OnBannerLoadResult -= onBannerLoadResult;
         }
@@ -489,7 +489,7 @@ public class AdsManager : MonoBehaviour
     }
     /// <summary>
     /// With showAdBreak the mask is shown for 0.5 s before the ad. It is created once, survives
-    /// scene loads, and is hidden again in onInterstitialClose1.
+    /// scene loads, and is hidden again in adHandle_OnInterstitialClosed.
     /// </summary>
     private IEnumerator DelayShowInterstital(bool showAdBreak, int index = 0)
     {
@@ -708,19 +708,19 @@ public class AdsManager : MonoBehaviour
         }
     }
 
-    void onInterstitialClicked1()
+    void adHandle_OnInterstitialClicked()
     {
     }
-    void onInterstitialClicked1(int index)
+    void adHandle_OnInterstitialClicked(int index)
     {
     }
-    void onRewardVideoClicked1()
+    void adHandle_OnRewardVideoClicked()
     {
     }
-    void onRewardVideoClicked1(int index)
+    void adHandle_OnRewardVideoClicked(int index)
     {
     }
-    void onBannerClicked1()
+    void adHandle_OnBannerClicked()
     {
     }
 
@@ -764,7 +764,7 @@ public class AdsManager : MonoBehaviour
     /// Ad SDK close callbacks may not arrive on Unity's main thread, so UI and listener work is
     /// queued through the dispatcher.
     /// </summary>
-    void onInterstitialClose1(int index)
+    void adHandle_OnInterstitialClosed(int index)
     {
         // The mask is hidden on every close, even when no one listens to onInterstitialClose.
         UnityMainThreadDispatcher.EnqueueAction(
@@ -785,15 +785,15 @@ public class AdsManager : MonoBehaviour
     /// <summary>
     /// The parameterless SDK events map to index 0, so listeners always get an index.
     /// </summary>
-    void onInterstitialClose1()
+    void adHandle_OnInterstitialClosed()
     {
-        onInterstitialClose1(0);
+        adHandle_OnInterstitialClosed(0);
     }
-    void onRewardVideoClose1()
+    void adHandle_OnRewardVideoClose()
     {
-        onRewardVideoClose1(0);
+        adHandle_OnRewardVideoClose(0);
     }
-    void onRewardVideoClose1(int index)
+    void adHandle_OnRewardVideoClose(int index)
     {
         // The flag is cleared only after 3 seconds, so resume callbacks that arrive just after the
         // video closes are still ignored by OnApplicationPause.
@@ -812,7 +812,7 @@ public class AdsManager : MonoBehaviour
         }
     }
 
-    void onRewardVideoComplete1(string mediation)
+    void adHandle_OnRewardVideoComplete(string mediation)
     {
         unPauseFromVideo = true;//因为有的播放完毕关闭时会触发2次,导致 数据修改2次且引起混乱
         pauseStartTime = GamePlayTimeLogic.SingleTime;
@@ -832,7 +832,7 @@ public class AdsManager : MonoBehaviour
     /// <summary>
     /// Same as the single-handle version; index is not passed on to listeners.
     /// </summary>
-    void onRewardVideoComplete1(string mediation,int index)
+    void adHandle_OnRewardVideoComplete(string mediation,int index)
     {
         unPauseFromVideo = true;//因为有的播放完毕关闭时会触发2次,导致 数据修改2次且引起混乱
         pauseStartTime = GamePlayTimeLogic.SingleTime;
