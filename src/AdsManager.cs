@@ -458,12 +458,12 @@ public class AdsManager : MonoBehaviour
         if (!getSceneTimeConditionValue())
         {
             //检查是否是处于受限制的状态 
-            bool b = false;
+            bool ignoresInterval = false;
             foreach (enInterstitial item in LocalData.Instance.pageByIgnoreInterstitialServerIntervals)
             {
-                b |= (from == item);
+                ignoresInterval |= (from == item);
             }
-            if (!b)
+            if (!ignoresInterval)
             {
                 LogUtil.LogError("[TestInfo] 插页广告不显示:此页面受时间限制,不显示");
                 return false;
@@ -728,19 +728,19 @@ public class AdsManager : MonoBehaviour
     /// This forwards the SDK result directly on the calling thread, unlike the interstitial and
     /// reward callbacks.
     /// </summary>
-    void onBannerLoadResult(bool obj)
+    void onBannerLoadResult(bool isSuccess)
     {
         if (onBannerLoadResultEvent != null)
         {
-            onBannerLoadResultEvent(obj);
+            onBannerLoadResultEvent(isSuccess);
         }
     }
 
-    void onNativeBannerLoadResult(bool obj, int index)
+    void onNativeBannerLoadResult(bool isSuccess, int index)
     {
         if (onNativeBannerLoadResultEvent != null)
         {
-            onNativeBannerLoadResultEvent(obj, index);
+            onNativeBannerLoadResultEvent(isSuccess, index);
         }
     }
 
@@ -879,11 +879,11 @@ public class AdsManager : MonoBehaviour
         }
     }
 
-    void offerWall_OnRequestRewarded(VirtualCurrencyForOfferWall arg1, ErrorForOfferWall arg2)
+    void offerWall_OnRequestRewarded(VirtualCurrencyForOfferWall virtualCurrency, ErrorForOfferWall error)
     {
         if (OnRequestRewarded != null)
         {
-            OnRequestRewarded(arg1, arg2);
+            OnRequestRewarded(virtualCurrency, error);
             OnRequestRewarded = null;
         }
     }

@@ -186,10 +186,10 @@ public class EditorAdsController : MonoBehaviour, IAdsInterstitialHandle, IAdsRe
             var btn = m_interstitial.GetComponent<Button>();
             btn.onClick.AddListener(() => { (this as IAdsInterstitialHandle).OnInterstitialClicked(); Application.OpenURL("http://www.baidu.com/"); });
 
-            var btn2 = m_interstitial.transform.Find("InterstitialDisplay/bg/Close").GetComponent<Button>();
+            var closeBtn = m_interstitial.transform.Find("InterstitialDisplay/bg/Close").GetComponent<Button>();
             // Close only hides the interstitial and keeps it loaded, so ShowInterstitial can show
             // it again.
-            btn2.onClick.AddListener(() => { (this as IAdsInterstitialHandle).OnInterstitialClosed(); m_interstitial.SetActive(false); });
+            closeBtn.onClick.AddListener(() => { (this as IAdsInterstitialHandle).OnInterstitialClosed(); m_interstitial.SetActive(false); });
             // Loading does not display the interstitial; ShowInterstitial does that.
             m_interstitial.SetActive(false);
         }
@@ -203,8 +203,8 @@ public class EditorAdsController : MonoBehaviour, IAdsInterstitialHandle, IAdsRe
             DontDestroyOnLoad(m_rewardVideo);
             var btn = m_rewardVideo.GetComponent<Button>();
             btn.onClick.AddListener(() => { (this as IAdsRewardVideoHandle).OnRewardVideoClicked(); Application.OpenURL("http://www.baidu.com/"); });
-            var btn2 = m_rewardVideo.transform.Find("VideoDisplay/bg/Close").GetComponent<Button>();
-            btn2.onClick.AddListener(() => {
+            var closeBtn = m_rewardVideo.transform.Find("VideoDisplay/bg/Close").GetComponent<Button>();
+            closeBtn.onClick.AddListener(() => {
                 // Stops the countdown before reporting close, so closing early never also reports
                 // completion.
                 StopAllCoroutines();
