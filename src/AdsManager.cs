@@ -498,7 +498,7 @@ public class AdsManager : MonoBehaviour
             if (delayInterstitialMesk == null)
             {
                 delayInterstitialMesk = Resources.Load<GameObject>("Prefabs/DelayInterstitialMesk");
-                delayInterstitialMesk = Instantiate(delayInterstitialMesk) as GameObject;
+                delayInterstitialMesk = Instantiate(delayInterstitialMesk);
                 DontDestroyOnLoad(delayInterstitialMesk);
             }
             delayInterstitialMesk.SetActive(true);

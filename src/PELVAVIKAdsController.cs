@@ -137,7 +137,7 @@ public class PELVAVIKAdsController : MonoBehaviour, IAdsInterstitialHandle, IAds
     }
 
     /// <summary>
-    /// Nothing in the shown code calls this.
+    /// Nothing calls this.
     /// </summary>
     string GetKeyAndID() {
         string result = string.Empty;
