@@ -23,11 +23,11 @@ public class CutoutSafeArea : MonoBehaviour {
 	/// Applied on every enable, not on later screen changes.
 	/// </summary>
 	void OnEnable() {
-		setSaveArea();
+		setSafeArea();
 	}
 
 	//调整下安全区域
-	void setSaveArea() {
+	void setSafeArea() {
 		if (ScreenCutout.IsCutoutScreen()) {
 			// A negative top offset pulls the top edge down, and a positive bottom offset raises
 			// the bottom edge.

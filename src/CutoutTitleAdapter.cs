@@ -29,12 +29,12 @@ public class CutoutTitleAdapter : MonoBehaviour {
 	private void Awake() {
 	}
 	void OnEnable() {
-		setSaveArea();
+		setSafeArea();
 		setRectHeight();
 	}
 
 	//调整上方区域满足刘海屏
-	void setSaveArea() {
+	void setSafeArea() {
 		// Reset first so a screen without a cutout ends up with a zero offset.
 		rectTransform.offsetMax = Vector2.zero;
 

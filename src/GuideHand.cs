@@ -50,16 +50,16 @@ public class GuideHand : MonoBehaviour
         });
         // Duration is split evenly over the three empty tweens that make up the tap.
         duration /= 3.0f;
-        Tween starTween = GuideHand.EmptyTweenAnim(duration);
-        starTween.OnComplete(()=>{
+        Tween pauseTween = GuideHand.EmptyTweenAnim(duration);
+        pauseTween.OnComplete(()=>{
             ShowClick();
         });
-        tapSequence.Append( starTween );
-        starTween = GuideHand.EmptyTweenAnim(duration);
-        starTween.OnComplete(()=>{
+        tapSequence.Append( pauseTween );
+        pauseTween = GuideHand.EmptyTweenAnim(duration);
+        pauseTween.OnComplete(()=>{
             ShowNormal();
         });
-        tapSequence.Append( starTween );
+        tapSequence.Append( pauseTween );
         Tweener endTween = GuideHand.EmptyTweenAnim(duration);
         tapSequence.Append(endTween);
         tapSequence.OnComplete(() => {
@@ -106,20 +106,20 @@ public class GuideHand : MonoBehaviour
         });
 
         float duration = 0.5f;
-        Tween starTween = DOTween.To(()=>0, value=>{return;}, 1, duration);
-        moveSequence.Append(starTween);
-        starTween.OnComplete(()=>{
+        Tween pauseTween = DOTween.To(()=>0, value=>{return;}, 1, duration);
+        moveSequence.Append(pauseTween);
+        pauseTween.OnComplete(()=>{
             ShowClick();
         });
-        starTween = DOTween.To(()=>0, value=>{return;}, 1, duration);
-        moveSequence.Append( starTween );
+        pauseTween = DOTween.To(()=>0, value=>{return;}, 1, duration);
+        moveSequence.Append( pauseTween );
 
         Tween moveTween = transform.DOPath(path, moveDuration, PathType.Linear).SetEase(Ease.Linear);
         moveSequence.Append(moveTween);
 
-        starTween = DOTween.To(()=>0, value=>{return;}, 1, duration);
-        moveSequence.Append(starTween);
-        starTween.OnComplete(()=>{
+        pauseTween = DOTween.To(()=>0, value=>{return;}, 1, duration);
+        moveSequence.Append(pauseTween);
+        pauseTween.OnComplete(()=>{
             ShowNormal();
         });
 
@@ -172,18 +172,18 @@ public class GuideHand : MonoBehaviour
         });
 
         float duration = 0.5f;
-        Tween starTween = DOTween.To(()=>0, value=>{return;}, 1, duration);
-        moveSequence.Append(starTween);
+        Tween pauseTween = DOTween.To(()=>0, value=>{return;}, 1, duration);
+        moveSequence.Append(pauseTween);
 
-        starTween.OnComplete(()=>{
+        pauseTween.OnComplete(()=>{
             ShowNormal();
         });
         Tween moveTween = transform.DOPath(path, moveDuration, PathType.Linear).SetEase(Ease.Linear);
         moveSequence.Append(moveTween);
 
-        starTween = DOTween.To(()=>0, value=>{return;}, 1, duration);
-        moveSequence.Append(starTween);
-        starTween.OnComplete(()=>{
+        pauseTween = DOTween.To(()=>0, value=>{return;}, 1, duration);
+        moveSequence.Append(pauseTween);
+        pauseTween.OnComplete(()=>{
             ShowNormal();
         });
         moveSequence.OnComplete(() => {
