@@ -77,8 +77,7 @@ public class GuideHand : MonoBehaviour
     /// A do-nothing tween used as a timed pause inside sequences.
     /// </summary>
     public static Tweener EmptyTweenAnim(float duration){
-        Tweener tween = DOTween.To(()=>0, value=>{return;}, 1, duration);
-        return tween;
+        return DOTween.To(()=>0, value=>{return;}, 1, duration);
     }
 
     public void StartTapAnimCoroutine(Vector3 position, float duration = 1.5f, float delay = 1f)

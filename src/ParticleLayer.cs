@@ -35,8 +35,7 @@ public class ParticleLayer : BaseAutoLayer
     {
         this.particleSystems.Clear();
         // Inactive children are skipped by GetComponentsInChildren by default.
-        ParticleSystem[] systems = this.GetComponentsInChildren<ParticleSystem>();
-        this.particleSystems.AddRange(systems);
+        this.particleSystems.AddRange(this.GetComponentsInChildren<ParticleSystem>());
 
 
     }
