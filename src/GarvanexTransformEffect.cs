@@ -159,7 +159,7 @@ public class GarvanexTransformEffect : MonoBehaviour
     /// forward run (positive true), descending for a reversed run. It also empties nowIndex, so
     /// call it only when no run is in progress.
     /// </summary>
-    private void Awakes(bool positive)
+    private void RebuildMainLine(bool positive)
     {
         if (m_mainLine == null)
         {
@@ -213,7 +213,7 @@ public class GarvanexTransformEffect : MonoBehaviour
     }
 
     /// <summary>
-    /// Reports whether two effects in the line share an ID. It depends on the sort in Awakes, which
+    /// Reports whether two effects in the line share an ID. It depends on the sort in RebuildMainLine, which
     /// places equal IDs next to each other. It also rebuilds m_mainLine and clears nowIndex as a
     /// side effect.
     /// </summary>
@@ -223,11 +223,11 @@ public class GarvanexTransformEffect : MonoBehaviour
         {
             // During a run the line is rebuilt in the direction currently playing, so the indices
             // held by the running chain still point at the same effects.
-            Awakes(!Inverted);
+            RebuildMainLine(!Inverted);
         }
         else
         {
-            Awakes(true);
+            RebuildMainLine(true);
         }
 
         for (int i = 0; i < m_mainLine.Count - 1; i++)
@@ -252,7 +252,7 @@ public class GarvanexTransformEffect : MonoBehaviour
         Inverted = inverted;
 
         // A forward run needs ascending IDs, so the argument passed is the negation of inverted.
-        Awakes(!inverted);
+        RebuildMainLine(!inverted);
 
         isplaying = true;
 
@@ -654,7 +654,7 @@ public class GarvanexTransformEffect : MonoBehaviour
                         {
                             // Type names are resolved again on every call, which searches the
                             // loaded assemblies each time.
-                            types[i] = typen(typeNames[i]);
+                            types[i] = FindType(typeNames[i]);
                         }
                     }
                     for (int i = 0; i < argCount; i++)
@@ -708,7 +708,7 @@ public class GarvanexTransformEffect : MonoBehaviour
         /// Resolves a type name by searching every loaded assembly: first by full name, then by
         /// short name. It returns null when nothing matches.
         /// </summary>
-        public Type typen(string typeName)
+        public Type FindType(string typeName)
         {
             Type type = null;
             Assembly[] AssemblyArray = AppDomain.CurrentDomain.GetAssemblies();
@@ -857,7 +857,7 @@ public class GarvanexTransformEffect : MonoBehaviour
         public virtual float GetTime(float deltaTime)
         {
             float localDur = 0f;
-            float r = 0f;
+            float realTime = 0f;
             while (localDur <= m_Time && m_Time != 0)
             {
                 if (isUseSpeed)
@@ -869,14 +869,14 @@ public class GarvanexTransformEffect : MonoBehaviour
                     localDur += deltaTime;
                 }
 
-                r += deltaTime;
+                realTime += deltaTime;
                 if (isUseSpeed && m_SpeedAnimCurve.Evaluate(GetPro(localDur, m_Time)) == 0)
                 {
                     return -1;
                 }
             }
 
-            return r;
+            return realTime;
         }
 
         #region 逻辑函数
@@ -919,29 +919,29 @@ public class GarvanexTransformEffect : MonoBehaviour
         /// </summary>
         protected Vector3 CalculationVector(Vector3 startVec, Vector3 lookAtVec, float value, Vector3 defaultVec)
         {
-            Vector3 tempVec = Vector3.zero;
+            Vector3 result = Vector3.zero;
             if (animCuveType == AnimCuveType.AnimCurve)
             {
                 if (ctrlX)
-                    tempVec.x = startVec.x + AnimCurveForX.Evaluate(value) * lookAtVec.x;
+                    result.x = startVec.x + AnimCurveForX.Evaluate(value) * lookAtVec.x;
                 else
-                    tempVec.x = defaultVec.x;
+                    result.x = defaultVec.x;
 
                 if (ctrlY)
-                    tempVec.y = startVec.y + AnimCurveForY.Evaluate(value) * lookAtVec.y;
+                    result.y = startVec.y + AnimCurveForY.Evaluate(value) * lookAtVec.y;
                 else
-                    tempVec.y = defaultVec.y;
+                    result.y = defaultVec.y;
 
                 if (ctrlZ)
-                    tempVec.z = startVec.z + AnimCurveForZ.Evaluate(value) * lookAtVec.z;
+                    result.z = startVec.z + AnimCurveForZ.Evaluate(value) * lookAtVec.z;
                 else
-                    tempVec.z = defaultVec.z;
+                    result.z = defaultVec.z;
             }
             else if (animCuveType == AnimCuveType.SyncAnimCurve)
             {
-                tempVec = startVec + AnimCurveForX.Evaluate(value) * lookAtVec;
+                result = startVec + AnimCurveForX.Evaluate(value) * lookAtVec;
             }
-            return tempVec;
+            return result;
 
         }
         /// <summary>
@@ -1280,7 +1280,7 @@ public class GarvanexTransformEffect : MonoBehaviour
         {
 
             dur = 0;
-            Vector3 tempVec = Vector3.zero;
+            Vector3 point = Vector3.zero;
             while (dur <= m_Time && m_Time != 0)
             {
                 if (context.Pause)
@@ -1297,9 +1297,9 @@ public class GarvanexTransformEffect : MonoBehaviour
                 {
                     dur += Time.deltaTime;
                 }
-                tempVec = bezierSpline.GetPoint(GetPro(dur, m_Time));
+                point = bezierSpline.GetPoint(GetPro(dur, m_Time));
 
-                m_effectObj.position = tempVec;
+                m_effectObj.position = point;
                 yield return null;
 
             }
