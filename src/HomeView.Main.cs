@@ -408,9 +408,9 @@ public partial class HomeView : AnimateView
 
         // Panel height covers every row, the coming-soon row, the gaps, the first offset and 160
         // of margin. With 5 entries: 6*378 + 5*50 + 93 + 160 = 2771.
-        float p = (globalConfig.Count + 1) * height + globalConfig.Count * paddingBottom + Mathf.Abs(firstPosition) + 160; // 160为上下边距
+        float panelHeight = (globalConfig.Count + 1) * height + globalConfig.Count * paddingBottom + Mathf.Abs(firstPosition) + 160; // 160为上下边距
         RectTransform panel = commingObject.transform.parent.GetComponent<RectTransform>();
-        panel.sizeDelta = new Vector2(panel.sizeDelta.x, p);
+        panel.sizeDelta = new Vector2(panel.sizeDelta.x, panelHeight);
         initPlayer();
 
         // Scroll position from the last-played row index. With 5 entries and index 2, v = 1 - 2/5
@@ -859,7 +859,7 @@ public partial class HomeView : AnimateView
     {
 
         Transform contUnLock = transItem.Find("contUnlock/contLock");
-        SkeletonGraphic ChallengeBackGround = transItem.Find("contUnlock/contIcon/SpineIconKT").GetComponent<SkeletonGraphic>();
+        SkeletonGraphic ktSkeletonGraphic = transItem.Find("contUnlock/contIcon/SpineIconKT").GetComponent<SkeletonGraphic>();
         Transform mShadowTransForm = transItem.Find("contUnlock/contIcon/imgShow");
         Image backGroud = transItem.gameObject.GetComponent<Image>();
         SkeletonGraphic skeletonGraphic = transItem.Find("contUnlock/contIcon/SpineIcon").GetComponent<SkeletonGraphic>();
@@ -877,7 +877,7 @@ public partial class HomeView : AnimateView
         }
         else
         {
-            ChallengeBackGround.gameObject.SetActive(isUnLocked);
+            ktSkeletonGraphic.gameObject.SetActive(isUnLocked);
         }
 
         var mCurItem = LocalGlobalSetting.UIGameInfo.TryGet(gameType);
@@ -901,7 +901,7 @@ public partial class HomeView : AnimateView
         else
         {
             skeletonGraphic.freeze = false;
-            skeletonGraphic.material = ChallengeBackGround.material;
+            skeletonGraphic.material = ktSkeletonGraphic.material;
             skeletonGraphic.Initialize(false);
             if (skeletonDataAsset != null) skeletonGraphic.AnimationState.SetAnimation(0, animationName, true);
         }
@@ -928,8 +928,7 @@ public partial class HomeView : AnimateView
 
     private double getTimeRewardTotalSeconds()
     {
-        TimeSpan timeSpan = DateTime.Now - GameData.LastGotReward;
-        return timeSpan.TotalSeconds;
+        return (DateTime.Now - GameData.LastGotReward).TotalSeconds;
     }
 
     /// <summary>
@@ -938,8 +937,7 @@ public partial class HomeView : AnimateView
     /// </summary>
     private string getCountDonwTimeStr()
     {
-        DateTime ts = GameData.LastGotReward;
-        DateTime awardTime = ts.AddSeconds(MonoSingleton<ServerConfig>.GetInstance().ServerData.timedReward.time * 60);
+        DateTime awardTime = GameData.LastGotReward.AddSeconds(MonoSingleton<ServerConfig>.GetInstance().ServerData.timedReward.time * 60);
         TimeSpan timeSpan = awardTime - DateTime.Now;
         if (timeSpan.TotalSeconds <= 0)
         {
@@ -1023,8 +1021,7 @@ public partial class HomeView : AnimateView
         while (index < globalConfig.Count && globalConfig[index].gameType != gameType) index++;
         LevelManager.gameType = gameType;
         LevelManager.gameName = item.Name;
-        float v = ((index + 1) == globalConfig.Count) ? 0 : 1.0f - ((float)index / (float)globalConfig.Count);
-        scrollRect.verticalNormalizedPosition = v;
+        scrollRect.verticalNormalizedPosition = ((index + 1) == globalConfig.Count) ? 0 : 1.0f - ((float)index / (float)globalConfig.Count);
         if (!GameData.Instance.mGameUnlockData.IsUnlock(item.GameType))
         {
             Singleton<ContextManager>.Instance.Push(new UnLockGameContext(false));
