@@ -18,13 +18,13 @@ public class DiscountLogic : BaseMonoSingleton<DiscountLogic>,IDiaplayDialog {
 	public bool NeedShow()
 	{
 		// |= does not short-circuit, so all four checks run on every call.
-		bool isDiscountShown = false;
-		isDiscountShown |= NeedShowDiscount();
-	    isDiscountShown |= PromotionsActivityContent.NowPromotion().Count > 0;
-	    isDiscountShown |= VideoADPromoView_3Context.NeedShow();
-	    isDiscountShown |= NoAdsContent.NeedShowView();
+		bool needShow = false;
+		needShow |= NeedShowDiscount();
+	    needShow |= PromotionsActivityContent.NowPromotion().Count > 0;
+	    needShow |= VideoADPromoView_3Context.NeedShow();
+	    needShow |= NoAdsContent.NeedShowView();
 	    
-	    return isDiscountShown;
+	    return needShow;
 	}
 
     /// <summary>

@@ -119,17 +119,17 @@ public class GamePlayTimeLogic : BaseMonoSingleton<GamePlayTimeLogic>,IDiaplayDi
     /// </summary>
     public bool NeedShow()
     {
-        bool isShown = true;
-        isShown &= GameData.SingleGamePlayTime >= LocalGlobalSetting.RATEUS_INTERVAL_TIME ;
-        isShown &= PelvavikSceneManager.IsGame();
+        bool needShow = true;
+        needShow &= GameData.SingleGamePlayTime >= LocalGlobalSetting.RATEUS_INTERVAL_TIME ;
+        needShow &= PelvavikSceneManager.IsGame();
         if (PlayerPrefs.HasKey("KEY_HavingFunLastDate"))
         {
-            bool temp = DateTimeManager.Instance.GetTimeSpanFromPrefsToNow("KEY_HavingFunLastDate").TotalDays >= 3;
-            if (temp && isShown)
+            bool isIntervalPassed = DateTimeManager.Instance.GetTimeSpanFromPrefsToNow("KEY_HavingFunLastDate").TotalDays >= 3;
+            if (isIntervalPassed && needShow)
             {
                 DateTimeManager.Instance.SaveTime("KEY_HavingFunLastDate", 0);
             }
-            isShown &= temp;
+            needShow &= isIntervalPassed;
         }
         else
         {
@@ -137,7 +137,7 @@ public class GamePlayTimeLogic : BaseMonoSingleton<GamePlayTimeLogic>,IDiaplayDi
             // and scene.
             DateTimeManager.Instance.SaveTime("KEY_HavingFunLastDate",0);
         }
-        return isShown;
+        return needShow;
     }
 
 
