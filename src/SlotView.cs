@@ -71,9 +71,8 @@ public class SlotView : AnimateView
         SetActive(true);
         videoFrom = VideoClickFrom.slotmachine_pop.ToString();
         base.OnEnter(context);
-        var context1 = context as SlotContext;
-        rewards = context1.rewards;
-        InitUI(context1);
+        rewards = slotContext.rewards;
+        InitUI(slotContext);
         // Ad callbacks are subscribed only on the first entry. Re-entering with secondTime set
         // would otherwise add a second handler, and each video event would fire twice.
         if (!slotContext.secondTime)

@@ -28,8 +28,7 @@ public class UIQueueTempData
     /// </summary>
     static UIQueueTempData()
     {
-        List<string> tmp = HPrefs.GetValue<List<string>>(keyUnlockGame);
-        UnlockGame = tmp ?? UnlockGame;
+        UnlockGame = HPrefs.GetValue<List<string>>(keyUnlockGame) ?? UnlockGame;
     }
 
     /// <summary>
